@@ -244,6 +244,16 @@ namespace CoolMod
 
         }
 
+        private void Add_Enlightened()
+        {
+            CardManager.New(PluginGuid, "Enlightened", "Enlightened", 1, 1)
+                  .SetPortrait(Asset.LoadTexture("portrait_fire.png"))
+                  .SetEmissivePortrait(Asset.LoadTexture("portrait_fire.png"))
+                  .SetGBCPlayable(CardTemple.Wizard)
+                  .SetPixelPortrait(Asset.LoadTexture("Enlightened.png"))
+                  .SetGemsCost(GemType.Blue);
+        }
+
         private void Add_FireAnt()
         {
             var Campfire = AbilityManager.New(PluginGuid,

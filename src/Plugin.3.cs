@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using BepInEx;
@@ -9,27 +10,11 @@ using HarmonyLib;
 using InscryptionAPI.Card;
 using InscryptionAPI.Guid;
 using InscryptionAPI.Helpers;
-using InscryptionAPI.Regions;
-using InscryptionAPI.Saves;
-using InscryptionAPI.Totems;
-using Pixelplacement;
-using UnityEngine.SceneManagement;
 
 namespace CoolMod
 {
-    [BepInPlugin(PluginGuid, PluginName, PluginVersion)]
-    [
-        BepInDependency("cyantist.inscryption.api", BepInDependency.DependencyFlags.HardDependency),
-        BepInDependency("zorro.inscryption.infiniscryption.p03kayceerun", BepInDependency.DependencyFlags.SoftDependency),
-        BepInDependency("zorro.inscryption.infiniscryption.packmanager", BepInDependency.DependencyFlags.SoftDependency),
-        BepInDependency("arackulele.inscryption.grimoramod", BepInDependency.DependencyFlags.SoftDependency)
-    ]
     public partial class Plugin : BaseUnityPlugin
     {
-        public const string PluginGuid = "mirevel.inscryption.coolmod";
-        public const string PluginName = "Coolmod";
-        public const string PluginVersion = "2.4.0";
-
         private void Add_GeoLocusts()
         {
             var LocustAbility = AbilityManager.New(PluginGuid, "Geophagia",
@@ -158,6 +143,29 @@ namespace CoolMod
         [HarmonyPostfix]
         public static void HouseMoused3D() {
             Singleton<CardDrawPiles>.Instance.StartCoroutine(BarMouseOnBoard3D());
+        }
+
+        /// <summary>
+        /// Draws every card in the deck that has the Crawler sigil into the starting hand.
+        /// </summary>
+        private static IEnumerator BarMouseOnBoard()
+        {
+            foreach (CardInfo card in Singleton<CardDrawPiles>.Instance.Deck.FindAll(c => c.Abilities.Contains(HouseMouse.ability)))
+            {
+                yield return Singleton<CardDrawPiles>.Instance.DrawCardFromDeck(card);
+            }
+        }
+
+        /// <summary>
+        /// The 3D variant also plays the pile's draw animation once per card drawn.
+        /// </summary>
+        private static IEnumerator BarMouseOnBoard3D()
+        {
+            foreach (CardInfo card in CardDrawPiles3D.Instance.Deck.FindAll(c => c.Abilities.Contains(HouseMouse.ability)))
+            {
+                yield return CardDrawPiles3D.Instance.DrawCardFromDeck(card);
+                CardDrawPiles3D.Instance.pile.Draw();
+            }
         }
 
         

@@ -1,10 +1,8 @@
 using BepInEx;
-using BepInEx.Configuration;
 using DiskCardGame;
 using InscryptionAPI.Card;
 using System.Collections.Generic;
 using UnityEngine;
-using Pixelplacement;
 using GBC;
 using System;
 

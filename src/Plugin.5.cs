@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using APIPlugin;
 using DiskCardGame;
 using GBC;
 using HarmonyLib;
@@ -14,7 +13,6 @@ using InscryptionAPI.Helpers;
 using InscryptionAPI.Triggers;
 using UnityEngine;
 
-using Deathcard;
 
 using BepInEx;
 using BepInEx.Bootstrap;

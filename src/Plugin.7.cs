@@ -2,11 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DiskCardGame;
-using Pixelplacement;
 using UnityEngine;
 using InscryptionAPI.Card;
-using EasyFeedback.APIs;
-using DG.Tweening;
 using GBC;
 using HarmonyLib;
 using BepInEx;
@@ -14,12 +11,7 @@ using InscryptionAPI;
 using InscryptionAPI.Helpers;
 using InscryptionAPI.Triggers;
 using static InscryptionAPI.Card.AbilityManager;
-using InscryptionAPI.Artifact;
 using System.Runtime.CompilerServices;
-using Infiniscryption.PackManager.Screens;
-using Infiniscryption.PackManager;
-using Infiniscryption.PackManager.DeckEditing;
-using Infiniscryption.P03KayceeRun.Encounters;
 using Infiniscryption.P03KayceeRun.Cards;
 
 namespace CoolMod

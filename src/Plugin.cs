@@ -4,22 +4,13 @@ using System.Collections.Generic;
 using UnityEngine;
 using BepInEx;
 using DiskCardGame;
-using UnityEngine.SceneManagement;
-using EasyFeedback.APIs;
-using Pixelplacement;
 using GBC;
-using EasyAudioUtility;
 using InscryptionAPI.Ascension;
-using EasyFeedback;
 using HarmonyLib;
 using System.Security.Permissions;
 using InscryptionAPI.Guid;
 using InscryptionAPI.Card;
-using InscryptionAPI.Encounters;
 using InscryptionAPI.Helpers;
-using InscryptionAPI.Regions;
-using InscryptionAPI.Items;
-using InscryptionAPI.Totems;
 
 namespace CoolMod
 {
