@@ -393,7 +393,7 @@ namespace CoolMod
         
         private IEnumerator BombCard(PlayableCard target, PlayableCard attacker)
         {
-            yield return null;
+            yield return target.TakeDamage(3, attacker);
             yield break;
         }
 
