@@ -527,16 +527,12 @@ namespace CoolMod
             }
 
             /// <summary>
-            /// Attacks both slots next to the opposing slot. GetAdjacentSlots is indexed at 0 and
-            /// 1, so an edge slot with a single neighbour would fail here.
+            /// Attacks the slots next to the opposing slot: both of them, or the one that an edge
+            /// slot has.
             /// </summary>
             public List<CardSlot> GetOpposingSlots(List<CardSlot> originalSlots, List<CardSlot> otherAddedSlots)
             {
-                List<CardSlot> slots = new List<CardSlot>()
-                {
-                    Singleton<BoardManager>.Instance.GetAdjacentSlots(Card.OpposingSlot())[0],
-                    Singleton<BoardManager>.Instance.GetAdjacentSlots(Card.OpposingSlot())[1]
-                };
+                List<CardSlot> slots = Singleton<BoardManager>.Instance.GetAdjacentSlots(Card.OpposingSlot());
                 return slots;
             }
 
