@@ -57,7 +57,6 @@ namespace BepInEx
     public class PluginInfo
     {
         public BepInPlugin Metadata { get; internal set; }
-        public BaseUnityPlugin Instance { get; internal set; }
     }
 }
 
@@ -65,13 +64,13 @@ namespace BepInEx.Logging
 {
     public class ManualLogSource
     {
-        public string SourceName { get; }
+        private readonly string sourceName;
 
-        public ManualLogSource(string sourceName) => SourceName = sourceName;
+        public ManualLogSource(string sourceName) => this.sourceName = sourceName;
 
-        public void LogInfo(object data) => Console.WriteLine($"[Info   :{SourceName}] {data}");
+        public void LogInfo(object data) => Console.WriteLine($"[Info   :{sourceName}] {data}");
 
-        public void LogError(object data) => Console.WriteLine($"[Error  :{SourceName}] {data}");
+        public void LogError(object data) => Console.WriteLine($"[Error  :{sourceName}] {data}");
     }
 }
 
@@ -111,11 +110,10 @@ namespace BepInEx.Bootstrap
                     log.LogError($"Could not load [{metadata.Name} {metadata.Version}] because it has missing dependencies: {missing}");
                     continue;
                 }
-                PluginInfo info = new PluginInfo { Metadata = metadata };
-                PluginInfos[metadata.GUID] = info;
+                PluginInfos[metadata.GUID] = new PluginInfo { Metadata = metadata };
                 GameObject host = new GameObject(metadata.Name);
                 UnityEngine.Object.DontDestroyOnLoad(host);
-                info.Instance = (BaseUnityPlugin)host.AddComponent(type);
+                host.AddComponent(type);
             }
             InscryptionAPI.Card.CardManager.RebuildLists();
         }

@@ -15,7 +15,6 @@ namespace Infiniscryption.PackManagement
     {
         public enum PackMetacategory { LeshyPack, P03Pack, GrimoraPack }
 
-        public string ModPrefix { get; internal set; }
         public string Title { get; set; }
         public string Description { get; set; }
         public bool SplitPackByCardTemple { get; set; }
@@ -34,7 +33,7 @@ namespace Infiniscryption.PackManagement
         {
             if (!Packs.TryGetValue(modPrefix, out PackInfo pack))
             {
-                Packs[modPrefix] = pack = new PackInfo { ModPrefix = modPrefix };
+                Packs[modPrefix] = pack = new PackInfo();
             }
             return pack;
         }

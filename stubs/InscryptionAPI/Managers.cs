@@ -226,7 +226,7 @@ namespace InscryptionAPI.Helpers
             using Stream stream = target.GetManifestResourceStream(pathCardArt) ?? throw new FileNotFoundException("No embedded image " + pathCardArt);
             using MemoryStream bytes = new MemoryStream();
             stream.CopyTo(bytes);
-            return new Texture2D(bytes.ToArray()) { name = pathCardArt, filterMode = filterMode };
+            return new Texture2D(bytes.ToArray()) { name = pathCardArt };
         }
 
         /// <summary>The image file of that name shipped beside the plug-in.</summary>

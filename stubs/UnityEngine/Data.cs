@@ -41,7 +41,6 @@ namespace UnityEngine
     public sealed class Texture2D : Texture
     {
         public readonly byte[] bytes;
-        public FilterMode filterMode;
 
         /// <summary>Keeps the PNG bytes and reads width and height from its IHDR header.</summary>
         public Texture2D(byte[] png)

@@ -53,10 +53,6 @@ namespace UnityEngine
         public T GetComponent<T>() => owner.GetComponent<T>();
     }
 
-    public class Behaviour : Component
-    {
-    }
-
     public sealed class Coroutine
     {
         /// <summary>Runs a coroutine to its end at once; a yielded IEnumerator runs nested first.</summary>
@@ -82,7 +78,7 @@ namespace UnityEngine
         }
     }
 
-    public class MonoBehaviour : Behaviour
+    public class MonoBehaviour : Component
     {
         public Coroutine StartCoroutine(IEnumerator routine)
         {

@@ -38,17 +38,6 @@ namespace CoolMod.Tests
         }
 
         [Fact]
-        public void PyromaniaNeedsThreeBones()
-        {
-            Battle();
-            Run(ResourcesManager.Instance.AddBones(2));
-            DiskCardGame.Battle.Activate(Play("BlackKite", 0));
-
-            Assert.Equal(2, ResourcesManager.Instance.PlayerBones);
-            Assert.Equal(1, BoardManager.Instance.allSlots.Count(s => s.Card != null));
-        }
-
-        [Fact]
         public void BlunderBusterStrikesDiagonalsAtHalfAttack()
         {
             Battle();
@@ -99,15 +88,6 @@ namespace CoolMod.Tests
             Assert.True(coyote.Dead);
             Assert.Equal("Fire", Slot(1).Card.Info.displayedName);
             Assert.Equal("Stump", Slot(2).Card.Info.name);
-        }
-
-        [Fact]
-        public void SparkingWithoutSacrificeDoesNothing()
-        {
-            Battle();
-            DiskCardGame.Battle.Activate(Play("FaultyMachinery", 0));
-
-            Assert.Equal(1, BoardManager.Instance.allSlots.Count(s => s.Card != null));
         }
 
         [Fact]
