@@ -61,7 +61,7 @@ namespace DiskCardGame
 
         private void AddAbilityBehaviour(Ability ability)
         {
-            Type behaviour = AbilityManager.NewAbilities.LastOrDefault(a => a.Id == ability)?.AbilityBehavior;
+            Type behaviour = AbilityManager.AllAbilities.AbilityByID(ability)?.AbilityBehavior;
             if (behaviour != null && !abilityBehaviours.ContainsKey(ability))
             {
                 abilityBehaviours[ability] = (TriggerReceiver)gameObject.AddComponent(behaviour);
