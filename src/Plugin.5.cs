@@ -543,8 +543,14 @@ namespace CoolMod
             public IEnumerator OnPreSlotAttackSequence(CardSlot attackingSlot)
             {
                 // Before attacking, the buff is set to minus half the attack, with integer
-                // division: an attack of 5 gives -2.
+                // division: an attack of 5 gives -2. In the leftmost lane the first strike is the
+                // opposing one: it goes at full attack and the counter starts one strike on.
                 halved = -Card.Attack / 2;
+                if (Singleton<BoardManager>.Instance.GetAdjacent(Card.OpposingSlot(), true) == null)
+                {
+                    halved = 0;
+                    slottargetting = 1;
+                }
 
                 return null;
             }
@@ -574,6 +580,8 @@ namespace CoolMod
             /// <summary>
             /// The counter runs 1, 2, 3 across strikes and resets at the player's upkeep; strike 1
             /// clears the penalty, strike 2 reapplies the halving and strike 3 clears it again.
+            /// In the leftmost lane it starts at 1, so the opposing strike is followed by the
+            /// halved diagonal.
             /// </summary>
             public IEnumerator OnPostSingularSlotAttackSlot(CardSlot attackingSlot, CardSlot targetSlot)
             {

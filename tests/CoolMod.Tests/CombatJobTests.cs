@@ -52,9 +52,9 @@ namespace CoolMod.Tests
         public void BlunderBusterInEdgeLaneStrikesItsOneDiagonal()
         {
             Battle();
-            Play("GrimoraMod_Blunderbuster", 3);
-            PlayableCard diagonal = Play("Boulder", 2, opponent: true);
-            PlayableCard opposing = Play("Boulder", 3, opponent: true);
+            Play("GrimoraMod_Blunderbuster", 0);
+            PlayableCard opposing = Play("Boulder", 0, opponent: true);
+            PlayableCard diagonal = Play("Boulder", 1, opponent: true);
             DiskCardGame.Battle.Combat(true);
 
             Assert.Equal((4, 3), (diagonal.Health, opposing.Health));
