@@ -105,11 +105,12 @@ namespace CoolMod
 
 		public class DrawRandomAlt : AbilityBehaviour
 		{
+			internal static Ability ability;
 			public override Ability Ability
 			{
 				get
 				{
-					return Ability;
+					return ability;
 				}
 			}
 

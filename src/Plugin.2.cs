@@ -20,6 +20,7 @@ namespace CoolMod
                 typeof(Plugin.Confections),
                 "RockCandy.png")
                     .SetPixelAbilityIcon(Asset.LoadTexture("RockCandyPixel.png"));
+            Plugin.Confections.ability = RockCandy.ability;
 
 
             var Confectioner = CardManager.New(PluginGuid, "Confectioner", "Confectioner", 0, 2)
@@ -163,6 +164,7 @@ namespace CoolMod
                 "while [creature] is on the field, all cards attack with their health, not their power.",
                 typeof(Plugin.Drunken),
                 "mixups.png").SetPixelAbilityIcon(Asset.LoadTexture("mixupspixel.png"));
+            Plugin.Drunken.ability = Drunken.ability;
 
             // The portrait and the emission use the ZombieHorde textures, while the pixel portrait
             // is this card's own art.
@@ -261,6 +263,7 @@ namespace CoolMod
                 "While [creature] is on the field, fire counts as an ant",
                 typeof(Plugin.Campfire),
                 "Campfire.png").SetDefaultPart1Ability().SetPixelAbilityIcon(Asset.LoadTexture("CampfirePixel.png"));
+            Plugin.Campfire.ability = Campfire.ability;
 
             var Fire_Ant = CardManager.New(PluginGuid, "FireAnt", "Fire Ant", 0, 1, "The fire warmed the weary ant and enhanced its power.")
                   .SetDefaultPart3Card()
@@ -357,6 +360,7 @@ namespace CoolMod
                 "all creatures on [creature]s side of the board gain one power, and take one damage at the start of each turn.",
                 typeof(Plugin.GemsSiphon),
                 "Mutations.png").SetPixelAbilityIcon(Asset.LoadTexture("MutationsPixel.png"));
+            Plugin.GemsSiphon.ability = GemsSiphon.ability;
 
             var StarvingMage = CardManager.New(PluginGuid, "StarvingMage", "Mutationer", 0, 1)
                   .SetDefaultPart3Card()

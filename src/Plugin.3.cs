@@ -22,6 +22,7 @@ namespace CoolMod
                     typeof(Geophagia), "Geophagia.png")
                 .SetPixelAbilityIcon(Asset.LoadTexture("GeophagiaPixel.png"))
                 .SetDefaultPart1Ability();
+            Geophagia.ability = LocustAbility.ability;
             
             var GeoLocusts = CardManager.New(PluginGuid, "GeoLocusts",
                     "Geo Locusts", 0, 2, "The ravenous locusts, a would-be bringer of plague, if it werent for their diet.")
@@ -59,7 +60,7 @@ namespace CoolMod
                 .SetPortrait(Asset.LoadTexture("Wrinkler.png")).SetEmissivePortrait(Asset.LoadTexture("WrinklerEmission.png"))
                 .AddAbilities(Ability.Transformer, BloodSuckingAbility.ability).SetPixelPortrait(Asset.LoadTexture("WrinklerPixel.png"))
                 .SetBonesCost(2)
-                .SetEvolve(PluginGuid+"_Grandma", 1);
+                .SetEvolve(PluginGuid+"_GrimoraMod_Grandma", 1);
         }
 
         public void AppendTransform()
@@ -88,6 +89,7 @@ namespace CoolMod
         {
             var ExplosiveCorpse = AbilityManager.New(PluginGuid, "Exploding Corpse", "When [creature] perishes, fill all empty spaces with Guts", typeof(ExplodingCorpse), "HordeStrike.png")
                 .SetPixelAbilityIcon(Asset.LoadTexture("ExplodingCorpsePixel.png"));
+            ExplodingCorpse.ability = ExplosiveCorpse.ability;
             // Guts has no abilities and a single-space description. It is the card the
             // ExplodingCorpse ability uses to fill empty slots.
             var Guts = CardManager.New(PluginGuid, "Guts", "Guts", 0, 1, " ").SetPortrait(
@@ -175,6 +177,7 @@ namespace CoolMod
                     "at the end of your turn, [creature] will move to another space of your choice.",
                     typeof(Hopper), "banding.png")
                 .SetPixelAbilityIcon(Asset.LoadTexture("hopperPixel.png"));
+            Hopper.ability = Hopperhopper.ability;
             var LeepbotNEO = CardManager.New(PluginGuid, "LeepbotNeo",
                     "L33pB0t NEO", 2, 4, "")
                 .SetDefaultPart3Card().SetPortrait(Asset.LoadTexture("L33pbotNEO.png")
@@ -208,6 +211,7 @@ namespace CoolMod
                     typeof(Trample), "Unstoppable.png")
                 .SetPixelAbilityIcon(Asset.LoadTexture("UnstoppablePixel.png"))
                 .SetDefaultPart1Ability();
+            Trample.ability = unstoppable.ability;
             
             var LochNess = CardManager.New(PluginGuid, "LochNess",
                     "Loch Ness Monster", 4, 2, "Ever elusive, and ever destructive, the Monster of Loch Ness is.")
@@ -253,6 +257,7 @@ namespace CoolMod
                     "if [creature]s owner controls a Sapphire Gem [creature] counts as a gem.",
                     typeof(Moxify), "Gemified.png")
                 .SetPixelAbilityIcon(Asset.LoadTexture("GemifiedPixel.png"));
+            Moxify.ability = GemifiedAbility.ability;
             var MoxMirage = CardManager.New(PluginGuid, "MoxMirage", 
                     "Mox Mirage", 0, 1, "")
                 .SetDefaultPart3Card().SetPortrait(Asset.LoadTexture("portrait_fire.png"))

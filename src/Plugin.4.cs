@@ -63,7 +63,7 @@ namespace CoolMod
                 .SetDefaultPart3Card()
                 .SetPortrait(Asset.LoadTexture("CargoLoaderShield.png"))
                 .SetEmissivePortrait(Asset.LoadTexture("CargoLoaderShield.png"))
-                .AddAbilities(Ability.TriStrike, VesselShield.ability)
+                .AddAbilities(Ability.TriStrike, Ability.Transformer, VesselShield.ability)
                 .SetPixelPortrait(Asset.LoadTexture("CargoLoaderShieldPixel.png"))
                 .SetEvolve($"{PluginGuid}_CargoLoaderBuff")
                 .SetGBCPlayable(CardTemple.Tech)
@@ -76,7 +76,7 @@ namespace CoolMod
             CardManager.New(PluginGuid, "CargoLoaderBuff", "Cargo Loader", 0, 3)
                 .SetPortrait(Asset.LoadTexture("CargoLoaderBuff.png"))
                 .SetEmissivePortrait(Asset.LoadTexture("CargoLoaderBuff.png"))
-                .AddAbilities(Ability.TriStrike, VesselBuff.ability)
+                .AddAbilities(Ability.TriStrike, Ability.Transformer, VesselBuff.ability)
                 .SetPixelPortrait(Asset.LoadTexture("CargoBuffer.png"))
                 .SetEvolve($"{PluginGuid}_CargoLoaderCost")
                 .SetGBCPlayable(CardTemple.Tech)
@@ -89,7 +89,7 @@ namespace CoolMod
                 .SetDefaultPart3Card()
                 .SetPortrait(Asset.LoadTexture("CargoLoaderCost.png"))
                 .SetEmissivePortrait(Asset.LoadTexture("CargoLoaderCost.png"))
-                .AddAbilities(Ability.TriStrike, VesselCost.ability)
+                .AddAbilities(Ability.TriStrike, Ability.Transformer, VesselCost.ability)
                 .SetPixelPortrait(Asset.LoadTexture("CargoLoaderCostPixel.png"))
                 .SetEvolve($"{PluginGuid}_CargoLoaderProtect")
                 .SetGBCPlayable(CardTemple.Tech)
@@ -316,6 +316,7 @@ namespace CoolMod
                 "When [creature] perishes, a random creature is created in your hand.",
                 typeof(DrawRandomAlt),
                 "Rolling.png").SetPixelAbilityIcon(Asset.LoadTexture("GiftBearerPixel.png"));
+            DrawRandomAlt.ability = info.ability;
 
             // The internal name carries a GrimoraMod_ prefix because the card is handed to that
             // expansion below.

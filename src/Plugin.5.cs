@@ -227,13 +227,13 @@ namespace CoolMod
         {
             Debug.Log("setting room");
 
-            if (SceneLoader.ActiveSceneName == "GBC_Temple_Tech")
+            // The copies are placed once a visit; a later room change finds them there.
+            if (SceneLoader.ActiveSceneName == "GBC_Temple_Tech" && !GameObject.Find("tempchest(Clone)"))
             {
                 Debug.Log("techroom");
                 CameraController.Instance.StartCoroutine(VesselSummon());
             }
-
-            if (SceneLoader.ActiveSceneName == "GBC_Temple_Wizard")
+            else if (SceneLoader.ActiveSceneName == "GBC_Temple_Wizard")
             {
                 // The path Temple/Floor_3/Objects/Chest_Card must exist in the wizard temple
                 // scene; FindChild returns null otherwise and the next step throws.
@@ -243,7 +243,8 @@ namespace CoolMod
                 dockchest = dockobject.transform.FindChild("Chest_Card").gameObject;
 
 
-                GameObject tempchest = GameObject.Instantiate(dockchest);
+                // A template kept from an earlier visit is set up again rather than cloned anew.
+                GameObject tempchest = GameObject.Find("tempchest") ?? GameObject.Instantiate(dockchest);
 
                 // The clone keeps the source chest's reward list, so it is cleared before adding
                 // the Vessel; without the Clear the chest would also hand out the original temple
@@ -281,10 +282,11 @@ namespace CoolMod
         public static IEnumerator VesselSummon()
         {
             // The template is built only while the wizard temple is active, so any other previous
-            // scene sends the player there first.
+            // scene sends the player there first; the copies are placed on the way back.
             if (SceneLoader.PreviousSceneName != "GBC_Temple_Wizard")
             {
                 SceneLoader.Load("GBC_Temple_Wizard");
+                yield break;
             }
 
             Debug.Log("summoningvessels");
@@ -507,7 +509,8 @@ namespace CoolMod
 
         public class Blunderbuststrike : AbilityBehaviour, IGetOpposingSlots, IOnPreSlotAttackSequence, IPassiveAttackBuff, IOnPostSingularSlotAttackSlot
         {
-            public override Ability Ability => Ability;
+            internal static Ability ability;
+            public override Ability Ability => ability;
             private int halved = 0;
             private int slottargetting = 0;
 
@@ -641,7 +644,8 @@ namespace CoolMod
                 for (int i = 0; i < Singleton<BoardManager>.Instance.playerSlots.Count; i++)
                 {
                     // The text box appears once per player slot, including empty ones.
-                    yield return Singleton<TextBox>.Instance.ShowUntilInput(Card.Info.displayedName + " scaled the horizons!", TextBox.Style.Descent, null, TextBox.ScreenPosition.TopRight, 0f, true, false, null, true);
+                    if (Singleton<TextBox>.Instance != null)
+                        yield return Singleton<TextBox>.Instance.ShowUntilInput(Card.Info.displayedName + " scaled the horizons!", TextBox.Style.Descent, null, TextBox.ScreenPosition.TopRight, 0f, true, false, null, true);
 
                     if (Singleton<BoardManager>.Instance.playerSlots[i].Card != null)
                     {
@@ -699,11 +703,12 @@ namespace CoolMod
 
         public class Blunt : AbilityBehaviour
         {
+            internal static Ability ability;
             public override Ability Ability
             {
                 get
                 {
-                    return Ability;
+                    return ability;
                 }
             }
 

@@ -106,18 +106,20 @@ namespace CoolMod
                     Card.slot.opposingSlot.Card.SetFaceDown(true);
                     yield return new WaitForSeconds(0.4f);
                     Card.slot.opposingSlot.Card.SetFaceDown(false);
-                    yield return TextBox.Instance.ShowUntilInput($"{Card.Info.displayedName} nullified {Card.OpposingCard().Info.displayedName}!");
+                    if (TextBox.Instance != null)
+                        yield return TextBox.Instance.ShowUntilInput($"{Card.Info.displayedName} nullified {Card.OpposingCard().Info.displayedName}!");
                     yield return null;
                 }
             }
         }
         public class Confections : AbilityBehaviour
         {
+            internal static Ability ability;
             public override Ability Ability
             {
                 get
                 {
-                    return Ability;
+                    return ability;
                 }
             }
             public override bool RespondsToResolveOnBoard()
@@ -301,7 +303,8 @@ namespace CoolMod
                         {
                             // The message is shown once per counted conduit, before each
                             // increment.
-                            yield return TextBox.Instance.ShowUntilInput($"{Card.Info.displayedName} grew bulkier!");
+                            if (TextBox.Instance != null)
+                                yield return TextBox.Instance.ShowUntilInput($"{Card.Info.displayedName} grew bulkier!");
                             x += 1;
                         }
                     }
@@ -390,9 +393,9 @@ namespace CoolMod
                 return true;
             }
             /// <summary>
-            /// When another card is moved into the remembered slot, it is pushed to the slot
-            /// adjacent on one side of it, and after a short pause this card is put back into that
-            /// slot.
+            /// When another card is moved into the remembered slot, it is pushed to the slot on its
+            /// right (on its left at the right edge), and after a short pause this card is put back
+            /// into that slot.
             /// </summary>
             public override IEnumerator OnOtherCardAssignedToSlot(PlayableCard otherCard)
             {
@@ -400,7 +403,7 @@ namespace CoolMod
                 {
                     Debug.Log("push");
                     yield return TextBox.Instance.ShowUntilInput("...but a true pirate never loses ground!");
-                    yield return Singleton<BoardManager>.Instance.AssignCardToSlot(otherCard, Singleton<BoardManager>.Instance.GetAdjacent(startslot, false));
+                    yield return Singleton<BoardManager>.Instance.AssignCardToSlot(otherCard, Singleton<BoardManager>.Instance.GetAdjacent(startslot, false) ?? Singleton<BoardManager>.Instance.GetAdjacent(startslot, true));
                     yield return new WaitForSeconds(0.2f);
                     yield return Singleton<BoardManager>.Instance.AssignCardToSlot(Card, startslot);
                 }
@@ -490,11 +493,12 @@ namespace CoolMod
         }
         public class Drunken : AbilityBehaviour, IPassiveAttackBuff
         {
+            internal static Ability ability;
             public override Ability Ability
             {
                 get
                 {
-                    return Ability;
+                    return ability;
                 }
             }
             /// <summary>
@@ -549,7 +553,8 @@ namespace CoolMod
             public override IEnumerator Activate()
             {
                 yield return BoardManager.Instance.CreateCardInSlot(CardLoader.GetCardByName("mirevel.inscryption.coolmod_Fire"), slot, 0.1f, true);
-                yield return TextBox.Instance.ShowUntilInput($"{Card.Info.displayedName} failed to make toast!");
+                if (TextBox.Instance != null)
+                    yield return TextBox.Instance.ShowUntilInput($"{Card.Info.displayedName} failed to make toast!");
                 InteractionCursor.Instance.ClearForcedCursorType();
                 Debug.Log("pressed");
             }
@@ -565,11 +570,12 @@ namespace CoolMod
         }
         public class Campfire : AbilityBehaviour
         {
+            internal static Ability ability;
             public override Ability Ability
             {
                 get
                 {
-                    return Ability;
+                    return ability;
                 }
             }
             /// <summary>

@@ -196,7 +196,8 @@ namespace CoolMod
 
         public class GemsSiphon : AbilityBehaviour, IPassiveAttackBuff
         {
-            public override Ability Ability => Ability;
+            internal static Ability ability;
+            public override Ability Ability => ability;
             public override bool RespondsToUpkeep(bool playerUpkeep)
             {
                 return true;
@@ -220,7 +221,8 @@ namespace CoolMod
             {
                 if (!playerUpkeep)
                 {
-                    yield return Singleton<TextBox>.Instance.ShowUntilInput(Card.Info.displayedName + " had nasty aftereffects!");
+                    if (Singleton<TextBox>.Instance != null)
+                        yield return Singleton<TextBox>.Instance.ShowUntilInput(Card.Info.displayedName + " had nasty aftereffects!");
                     if ((BoardManager.Instance.playerSlots[0].Card != null) && (this.Card.slot != BoardManager.Instance.playerSlots[0]))
                     {
                         yield return BoardManager.Instance.playerSlots[0].Card.TakeDamage(1, this.Card);
@@ -246,7 +248,8 @@ namespace CoolMod
 
             public class Geophagia : AbilityBehaviour, IPassiveAttackBuff
             {
-                public override Ability Ability => Ability;
+                internal static Ability ability;
+                public override Ability Ability => ability;
                 private int damage = 0;
                 public override bool RespondsToResolveOnBoard()
                 {
@@ -349,7 +352,8 @@ namespace CoolMod
                 /// </summary>
                 public override IEnumerator OnDealDamage(int amount, PlayableCard target)
                 {
-                    yield return Singleton<TextBox>.Instance.ShowUntilInput(Card.Info.displayedName + " drained the life force of " + target.Info.displayedName + "!");
+                    if (Singleton<TextBox>.Instance != null)
+                        yield return Singleton<TextBox>.Instance.ShowUntilInput(Card.Info.displayedName + " drained the life force of " + target.Info.displayedName + "!");
                     Card.AddTemporaryMod(this.Heal);
                     yield return base.OnDealDamage(amount, target);
                     yield break;
@@ -361,7 +365,8 @@ namespace CoolMod
                 /// </summary>
                 public override IEnumerator OnDealDamageDirectly(int amount)
                 {
-                    yield return Singleton<TextBox>.Instance.ShowUntilInput(Card.Info.displayedName + " drained the opponent's life force!");
+                    if (Singleton<TextBox>.Instance != null)
+                        yield return Singleton<TextBox>.Instance.ShowUntilInput(Card.Info.displayedName + " drained the opponent's life force!");
                     Card.AddTemporaryMod(this.Heal);
                     yield return base.OnDealDamageDirectly(amount);
                     yield break;
@@ -389,7 +394,8 @@ namespace CoolMod
 
             public class ExplodingCorpse : AbilityBehaviour
             {
-                public override Ability Ability => Ability;
+                internal static Ability ability;
+                public override Ability Ability => ability;
                 public override bool RespondsToDie(bool wasSacrifice, PlayableCard killer)
                 {
                     return true;
@@ -446,7 +452,8 @@ namespace CoolMod
 
             public class Hopper : AbilityBehaviour
             {
-                public override Ability Ability => Ability;
+                internal static Ability ability;
+                public override Ability Ability => ability;
 
                 private List<CardSlot> emptyslots = new List<CardSlot>();
 
@@ -526,7 +533,8 @@ namespace CoolMod
 
             public class Trample : AbilityBehaviour
             {
-                public override Ability Ability => Ability;
+                internal static Ability ability;
+                public override Ability Ability => ability;
                 public override bool RespondsToDealDamage(int amount, PlayableCard target)
                 {
                     return true;
@@ -635,7 +643,8 @@ namespace CoolMod
 
             public partial class Moxify : AbilityBehaviour, IPassiveAttackBuff, IPassiveHealthBuff
             {
-                public override Ability Ability => Ability;
+                internal static Ability ability;
+                public override Ability Ability => ability;
                 public override bool RespondsToOtherCardResolve(PlayableCard otherCard)
                 {
                     return true;

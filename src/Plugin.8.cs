@@ -40,10 +40,8 @@ namespace CoolMod
             }
             else if (Card.HasTrait(Trait.Conduit))
             {
-                // SetTraits is called with no arguments, so this clears every trait on the card's
-                // info, not just Conduit. Any other trait the card had is lost when the blue gem
-                // goes away.
-                Card.Info.SetTraits();
+                // Only Conduit is taken away; any other trait the card has stays.
+                Card.Info.traits.Remove(Trait.Conduit);
             }
             return base.OnOtherCardResolve(otherCard);
         }
@@ -58,7 +56,7 @@ namespace CoolMod
             }
             else if (Card.HasTrait(Trait.Conduit))
             {
-                Card.Info.SetTraits();
+                Card.Info.traits.Remove(Trait.Conduit);
             }
             return base.OnResolveOnBoard();
         }
@@ -248,7 +246,8 @@ namespace CoolMod
             {
                 if(otherCard.Info.displayedName.Contains("Vessel"))
             {
-                yield return TextBox.Instance.ShowUntilInput(base.Card.Info.displayedName + " drew on the vessel's power!");
+                if (TextBox.Instance != null)
+                    yield return TextBox.Instance.ShowUntilInput(base.Card.Info.displayedName + " drew on the vessel's power!");
                     yield return CardDrawPiles.Instance.DrawCardFromDeck();
                     yield return base.OnResolveOnBoard();
         }
@@ -424,9 +423,8 @@ namespace CoolMod
                 CardSlot left = BoardManager.Instance.GetAdjacent(this.Card.Slot, true);
                 CardSlot right = BoardManager.Instance.GetAdjacent(this.Card.Slot, false);
                 yield return TextBox.Instance.ShowUntilInput(base.Card.Info.displayedName + " Burst into flames!");
-            // These edge checks use playerSlots even if the card belongs to the opponent. The
-            // opposing side is assumed to have the same number of slots.
-            if(base.Card.Slot != BoardManager.Instance.playerSlots[BoardManager.Instance.playerSlots.Count - 1])
+            // An edge slot has no neighbour on that side, on either side of the board.
+            if(right != null)
             {
                 if(right.Card != null)
                 {
@@ -437,7 +435,7 @@ namespace CoolMod
                     }
                 }
             }
-            if(base.Card.Slot != BoardManager.Instance.playerSlots[0])
+            if(left != null)
             {
                 if(left.Card != null)
                 {
@@ -580,13 +578,14 @@ namespace CoolMod
                         this.card2 = BoardManager.Instance.PlayerSlotsCopy[i].Card;
                         // 44 damage is enough to kill nearly any card. A fresh copy from the same
                         // info is then made in the same slot, which drops any mods or damage the
-                        // card had picked up on the board.
+                        // card had picked up on the board; a card that survives keeps its slot.
                         yield return BoardManager.Instance.PlayerSlotsCopy[i].Card.TakeDamage(44, null);
                         yield return new WaitForSeconds(0.05f);
                         Debug.Log(this.card2);
-                        yield return BoardManager.Instance.CreateCardInSlot(card2.Info, card2.slot, 0.1f, true);
-                        // One bone is spent for each rebooted card. The shown code does not check
-                        // the bone count first.
+                        if (this.card2.Dead)
+                            yield return BoardManager.Instance.CreateCardInSlot(card2.Info, card2.slot, 0.1f, true);
+                        // One bone is spent for each card in the circuit. The shown code does not
+                        // check the bone count first.
                         yield return ResourcesManager.Instance.SpendBones(1);
                     }
                     }
@@ -621,7 +620,8 @@ namespace CoolMod
                     // this card moves into it.
                     yield return this.Card.OpposingSlot().Card.Die(false);
                 }
-                yield return TextBox.Instance.ShowUntilInput(base.Card.Info.displayedName + " rolled over!");
+                if (TextBox.Instance != null)
+                    yield return TextBox.Instance.ShowUntilInput(base.Card.Info.displayedName + " rolled over!");
                 yield return BoardManager.Instance.AssignCardToSlot(base.Card, this.Card.OpposingSlot(), 0.1f, null, true);
                 // Moving across lanes can change which side holds a gem card, so gem counts are
                 // refreshed.

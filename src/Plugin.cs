@@ -139,6 +139,7 @@ namespace CoolMod
             // load a Texture2D first. The pixel icon is set here through SetPixelAbilityIcon
             // instead of a hand-made Sprite.
             AbilityInfo BlunderBuststrike = AbilityManager.New("mirevel.inscryption.coolmod", "Blunder Buster", "[creature] attacks forward, as well as doing half damage diagonally", typeof(Plugin.Blunderbuststrike), "Spreadshot.png").SetPixelAbilityIcon(Asset.LoadTexture("SpreadshotPixel.png"));
+            Plugin.Blunderbuststrike.ability = BlunderBuststrike.ability;
             CardInfo r = CardManager.New("mirevel.inscryption.coolmod", "GrimoraMod_Blunderbuster", "Blunderbuster", 2, 3, " Inaccurate, heavy recoil, but ill be damned if it doesnt hurt! ").SetDefaultPart3Card().SetPortrait(Asset.LoadTexture("BlunderBuster.png"), default(FilterMode?)).SetEmissivePortrait(Asset.LoadTexture("BlunderBusterEmission.png"), default(FilterMode?)).AddAbilities(new Ability[]
             {
             BlunderBuststrike.ability}).SetPixelPortrait(Asset.LoadTexture("BlunderBusterPixel.png"), default(FilterMode?)).SetGBCPlayable(CardTemple.Undead).SetBonesCost(7);

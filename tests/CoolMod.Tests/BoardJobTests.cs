@@ -70,8 +70,9 @@ namespace CoolMod.Tests
         {
             Battle();
             Play("MoxRuby", 0);
-            Play("Confectioner", 1);
+            PlayableCard confectioner = Play("Confectioner", 1);
             Assert.Equal("Ruby Pop", Slot(0).Card.Info.displayedName);
+            Assert.Equal(Sigil("Rock Candy"), confectioner.GetComponent<Plugin.Confections>().Ability);
 
             Play("MoxEmerald", 2);
             Assert.Equal("Emerald Candies", Slot(2).Card.Info.displayedName);
@@ -132,6 +133,11 @@ namespace CoolMod.Tests
             Play("Coyote", 0);
 
             Assert.Equal((privateer, "Coyote"), (Slot(0).Card, Slot(1).Card.name));
+
+            PlayableCard edge = Play("Privateer", 3);
+            Run(BoardManager.Instance.AssignCardToSlot(edge, Slot(2)));
+            Play("Stump", 3);
+            Assert.Equal((edge, "Stump"), (Slot(3).Card, Slot(2).Card.name));
         }
 
         [Fact]
@@ -142,6 +148,7 @@ namespace CoolMod.Tests
             PlayableCard drunk = Play("DrunkMage", 0);
 
             Assert.Equal((2, 1), (nessie.Attack, drunk.Attack));
+            Assert.Equal(Sigil("Drunk"), drunk.GetComponent<Plugin.Drunken>().Ability);
             Run(drunk.Die(false));
             Assert.Equal(4, nessie.Attack);
         }
@@ -151,9 +158,10 @@ namespace CoolMod.Tests
         {
             Battle();
             PlayableCard fire = Play("Fire", 0);
-            Play("FireAnt", 1);
+            PlayableCard ant = Play("FireAnt", 1);
 
             Assert.True(fire.HasTrait(Trait.Gem) && fire.HasTrait(Trait.NoSacrifices));
+            Assert.Equal(Sigil("Campfire"), ant.GetComponent<Plugin.Campfire>().Ability);
         }
 
         [Fact]
@@ -191,6 +199,7 @@ namespace CoolMod.Tests
             Assert.Null(Slot(0).Card);
             Assert.Null(Slot(2, opponent: true).Card);
             Assert.Equal((2, coyote), (locusts.Attack, Slot(3, opponent: true).Card));
+            Assert.Equal(Sigil("Geophagia"), locusts.GetComponent<Plugin.Geophagia>().Ability);
         }
 
         [Fact]
@@ -198,9 +207,11 @@ namespace CoolMod.Tests
         {
             Battle();
             PlayableCard coyote = Play("Coyote", 0, opponent: true);
-            Run(Play("GrimoraMod_BloatedBody", 1).Die(false));
+            PlayableCard body = Play("GrimoraMod_BloatedBody", 1);
+            Run(body.Die(false));
 
             Assert.Equal(coyote, Slot(0, opponent: true).Card);
+            Assert.Equal(Sigil("Exploding Corpse"), body.GetComponent<Plugin.ExplodingCorpse>().Ability);
             Assert.Equal(7, BoardManager.Instance.allSlots.Count(s => s.Card?.Info.displayedName == "Guts"));
         }
 
@@ -224,8 +235,14 @@ namespace CoolMod.Tests
             Play("MoxEmerald", 2);
             Assert.Equal((2, 2), (mirage.Attack, mirage.Health));
             Assert.False(mirage.HasTrait(Trait.Conduit));
-            Play("MoxSapphire", 3);
+            PlayableCard sapphire = Play("MoxSapphire", 3);
             Assert.True(mirage.HasTrait(Trait.Conduit));
+            Assert.Equal(Sigil("Moxify"), mirage.GetComponent<Plugin.Moxify>().Ability);
+
+            mirage.Info.AddTraits(Trait.Uncuttable);
+            Run(sapphire.Die(false));
+            Play("Coyote", 3);
+            Assert.Equal(new[] { Trait.Uncuttable }, mirage.Info.traits);
         }
 
         [Fact]
@@ -354,11 +371,13 @@ namespace CoolMod.Tests
         public void GiftBearerGivesAnUndeadPixelCard()
         {
             Battle();
-            Run(Play("GrimoraMod_SicklyQueen", 0).Die(false));
+            PlayableCard queen = Play("GrimoraMod_SicklyQueen", 0);
+            Run(queen.Die(false));
 
             CardInfo gift = Assert.Single(DiskCardGame.Battle.Hand).Info;
             Assert.Equal(CardTemple.Undead, gift.temple);
             Assert.Contains(CardMetaCategory.GBCPlayable, gift.metaCategories);
+            Assert.Equal(Sigil("Gift Bearer"), queen.GetComponent<Plugin.DrawRandomAlt>().Ability);
         }
 
         [Fact]
@@ -390,19 +409,27 @@ namespace CoolMod.Tests
         public void TechTempleGetsFourVesselChests()
         {
             Load();
-            SceneLoader.Load("GBC_Temple_Tech");
-            SceneLoader.Load("GBC_Temple_Wizard");
+            void SetRoom() => new GameObject("Camera").AddComponent<CameraController>().SetRoom();
             GameObject Child(GameObject parent, string name)
             {
                 GameObject child = new GameObject(name);
                 child.transform.SetParent(parent?.transform);
                 return child;
             }
-            GameObject chest = Child(Child(Child(Child(null, "Temple"), "Floor_3"), "Objects"), "Chest_Card");
-            chest.AddComponent<GainSingleCards>().cards.Add(Info("Coyote"));
-            Child(chest, "Sprite").AddComponent<SpriteRenderer>();
-            Child(chest, "ContainerVolume").AddComponent<ContainerVolume>().textLines.Add("An old chest.");
-            new GameObject("Camera").AddComponent<CameraController>().SetRoom();
+            GameObject WizardTempleChest()
+            {
+                GameObject chest = Child(Child(Child(Child(null, "Temple"), "Floor_3"), "Objects"), "Chest_Card");
+                chest.AddComponent<GainSingleCards>().cards.Add(Info("Coyote"));
+                Child(chest, "Sprite").AddComponent<SpriteRenderer>();
+                Child(chest, "ContainerVolume").AddComponent<ContainerVolume>().textLines.Add("An old chest.");
+                return chest;
+            }
+            SceneLoader.Load("GBC_Overworld");
+            SceneLoader.Load("GBC_Temple_Tech");
+            SetRoom();
+            Assert.Equal("GBC_Temple_Wizard", SceneLoader.ActiveSceneName);
+            GameObject chest = WizardTempleChest();
+            SetRoom();
 
             GameObject template = GameObject.Find("tempchest");
             Assert.Equal("GBC_Temple_Tech", SceneLoader.ActiveSceneName);
@@ -413,10 +440,16 @@ namespace CoolMod.Tests
             Assert.Equal(99f, template.transform.position.y);
             Assert.Equal(new[] { "though not in the best condition, it appears completely operational." }, template.transform.FindChild("ContainerVolume").GetComponent<ContainerVolume>().textLines);
 
-            new GameObject("Camera").AddComponent<CameraController>().SetRoom();
+            SetRoom();
+            SetRoom();
             float[] heights = Object.FindObjectsOfType<GainSingleCards>().Where(c => c.gameObject.name == "tempchest(Clone)").Select(c => c.transform.position.y).ToArray();
             Assert.Equal(new[] { 0.6986f, 0.7513f, 9.6998f, 10.7191f }, heights);
             Assert.Equal("GBC_Temple_Tech", SceneLoader.ActiveSceneName);
+
+            SceneLoader.Load("GBC_Temple_Wizard");
+            WizardTempleChest();
+            SetRoom();
+            Assert.Single(Object.FindObjectsOfType<GainSingleCards>(), c => c.gameObject.name == "tempchest");
         }
     }
 }

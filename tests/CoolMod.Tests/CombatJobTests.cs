@@ -41,11 +41,12 @@ namespace CoolMod.Tests
         public void BlunderBusterStrikesDiagonalsAtHalfAttack()
         {
             Battle();
-            Play("GrimoraMod_Blunderbuster", 1);
+            PlayableCard buster = Play("GrimoraMod_Blunderbuster", 1);
             PlayableCard[] targets = Enumerable.Range(0, 3).Select(i => Play("Boulder", i, opponent: true)).ToArray();
             DiskCardGame.Battle.Combat(true);
 
             Assert.Equal(new[] { 4, 3, 4 }, targets.Select(t => t.Health));
+            Assert.Equal(Sigil("Blunder Buster"), buster.GetComponent<Plugin.Blunderbuststrike>().Ability);
         }
 
         [Fact]
@@ -112,15 +113,18 @@ namespace CoolMod.Tests
 
             DiskCardGame.Battle.Upkeep(true);
             Assert.Equal(1, coyote.Health);
+            UnityEngine.Object.Destroy(GBC.TextBox.Instance);
             DiskCardGame.Battle.Upkeep(false);
             Assert.True(coyote.Dead);
             Assert.Equal((1, 1), (mutant.Health, enemy.Health));
+            Assert.Equal(Sigil("Gem Mutant"), mutant.GetComponent<Plugin.GemsSiphon>().Ability);
         }
 
         [Fact]
         public void BloodGuzzlerHealsOnEveryHit()
         {
             Battle();
+            UnityEngine.Object.Destroy(GBC.TextBox.Instance);
             PlayableCard wrinkler = Play("Wrinkler", 0);
             PlayableCard boulder = Play("Boulder", 0, opponent: true);
             DiskCardGame.Battle.Combat(true);
@@ -142,18 +146,20 @@ namespace CoolMod.Tests
             DiskCardGame.Battle.Choices.Enqueue(Slot(2));
             DiskCardGame.Battle.Upkeep(false);
             Assert.Equal((null, leepbot), (Slot(0).Card, Slot(2).Card));
+            Assert.Equal(Sigil("Hopper"), leepbot.GetComponent<Plugin.Hopper>().Ability);
         }
 
         [Fact]
         public void UnstoppableSendsOverkillToTheScale()
         {
             Battle();
-            Play("LochNess", 0);
+            PlayableCard nessie = Play("LochNess", 0);
             Play("Coyote", 0, opponent: true);
             Play("Boulder", 1, opponent: true);
             DiskCardGame.Battle.Combat(true);
 
             Assert.Equal(3, LifeManager.Instance.OpponentDamage);
+            Assert.Equal(Sigil("Unstoppable"), nessie.GetComponent<Plugin.Trample>().Ability);
         }
 
         [Fact]

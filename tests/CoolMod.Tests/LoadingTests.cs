@@ -44,6 +44,8 @@ namespace CoolMod.Tests
             Assert.Equal((1, 1, CardTemple.Wizard), (enlightened.baseAttack, enlightened.baseHealth, enlightened.temple));
             Assert.Equal(new[] { GemType.Blue }, enlightened.gemsCost);
             Assert.Contains(CardMetaCategory.TraderOffer, Info("DrunkMage").metaCategories);
+            Assert.Equal("Grandma", CardLoader.GetCardByName(Info("Wrinkler").evolveIntoName).displayedName);
+            Assert.All(new[] { "CargoLoaderProtect", "CargoLoaderBuff", "CargoLoaderCost" }, name => Assert.Contains(Ability.Transformer, Info(name).Abilities));
 
             Assert.Equal(new[] { typeof(Plugin.Shanty), typeof(Plugin.AntFeaster) }, StatIconManager.NewStatIcons.Select(i => i.VariableStatBehavior));
             Assert.Equal(StatIconManager.NewStatIcons[1].Id, Info("Anteater").specialStatIcon);
