@@ -97,7 +97,7 @@ namespace CoolMod
             // condition in the description as applying to this sigil.
             Copper_Conduit.conduit = true;
 
-            var CopperConduit = CardManager.New(PluginGuid, "CopperConduit", "Copper Conduit", 0, 1)
+            CardManager.New(PluginGuid, "CopperConduit", "Copper Conduit", 0, 1)
                 .SetDefaultPart3Card()
                 .SetPortrait(Asset.LoadTexture("CopperConduit.png"))
                 .SetEmissivePortrait(Asset.LoadTexture("CopperConduit.png"))
@@ -140,7 +140,7 @@ namespace CoolMod
             Plugin.Anchor.ability = Anchored.ability;
             Plugin.Crossboned.ability = Crossboned.ability;
 
-            var DavyJones = CardManager.New(PluginGuid, "DavyJones", "Davy Jones", 0, 3)
+            CardManager.New(PluginGuid, "DavyJones", "Davy Jones", 0, 3)
                 .SetPortrait(Asset.LoadTexture("PylonZapper.png"))
                 .SetEmissivePortrait(Asset.LoadTexture("PylonZapper.png"))
                 .AddAbilities(Plugin.Anchor.ability)
@@ -225,7 +225,7 @@ namespace CoolMod
             // from the registered ability before the card is built with it.
             Plugin.toaster.ability = Blowtorch.ability;
             Blowtorch.rulebookName = "Sparking";
-            var FaultyMachinery = CardManager.New(PluginGuid, "FaultyMachinery", "Faulty Machinery", 1, 2)
+            CardManager.New(PluginGuid, "FaultyMachinery", "Faulty Machinery", 1, 2)
                 .SetDefaultPart3Card()
                 .SetPortrait(Asset.LoadTexture("Faulty_Machinery.png"))
                 .SetEmissivePortrait(Asset.LoadTexture("Faulty_Machinery.png"))
@@ -265,7 +265,7 @@ namespace CoolMod
                 "Campfire.png").SetDefaultPart1Ability().SetPixelAbilityIcon(Asset.LoadTexture("CampfirePixel.png"));
             Plugin.Campfire.ability = Campfire.ability;
 
-            var Fire_Ant = CardManager.New(PluginGuid, "FireAnt", "Fire Ant", 0, 1, "The fire warmed the weary ant and enhanced its power.")
+            CardManager.New(PluginGuid, "FireAnt", "Fire Ant", 0, 1, "The fire warmed the weary ant and enhanced its power.")
                   .SetDefaultPart3Card()
                 .SetPortrait(Asset.LoadTexture("portrait_fireant.png"))
                 .SetEmissivePortrait(Asset.LoadTexture("FireAntEmission.png"))
@@ -305,7 +305,7 @@ namespace CoolMod
             // it is filled in only here.
             Plugin.SentrySubmerge.ability = Sentry.ability;
 
-            var GemGuard = CardManager.New(PluginGuid, "GemGuardian", "Gem Guardian", 0, 1)
+            CardManager.New(PluginGuid, "GemGuardian", "Gem Guardian", 0, 1)
                 .SetDefaultPart3Card()
                 .SetPortrait(Asset.LoadTexture("portrait_fire.png"))
                 .SetEmissivePortrait(Asset.LoadTexture("portrait_fire.png"))
@@ -324,7 +324,7 @@ namespace CoolMod
         {
             // The flavor text describes giving gems armor, but the only ability added is
             // ExplodeOnDeath.
-            CardInfo cardInfo = CardManager.New(PluginGuid, "GemBomb", "Gem Detonator", 0, 1, "When [creature] is played, all Gems on your side of the field gain armor")
+            CardManager.New(PluginGuid, "GemBomb", "Gem Detonator", 0, 1, "When [creature] is played, all Gems on your side of the field gain armor")
 
                 .SetDefaultPart3Card()
                 .SetPortrait(Asset.LoadTexture("portrait_fire.png"))
@@ -336,10 +336,10 @@ namespace CoolMod
         {
 
             // pixelTexture stays null, so the Moxify ability is registered with a null pixel icon.
-            // The result goes into a local, and no card in this file uses it.
+            // No card uses the result.
             Texture2D pixelTexture = null;
 
-            var Moxify = AbilityManager.New(
+            AbilityManager.New(
                 PluginGuid,
                 "Moxify",
                 "this card gains 1 attack if there is a ruby mox, 1 health if there is an emerald mox, and is worth three blood if there is a sapphire mox",
@@ -362,7 +362,7 @@ namespace CoolMod
                 "Mutations.png").SetPixelAbilityIcon(Asset.LoadTexture("MutationsPixel.png"));
             Plugin.GemsSiphon.ability = GemsSiphon.ability;
 
-            var StarvingMage = CardManager.New(PluginGuid, "StarvingMage", "Mutationer", 0, 1)
+            CardManager.New(PluginGuid, "StarvingMage", "Mutationer", 0, 1)
                   .SetDefaultPart3Card()
                   .SetPortrait(Asset.LoadTexture("ZombieHorde.png"))
                   .SetEmissivePortrait(Asset.LoadTexture("ZombieHordeEmission.png"))

@@ -24,7 +24,7 @@ namespace CoolMod
                 .SetDefaultPart1Ability();
             Geophagia.ability = LocustAbility.ability;
             
-            var GeoLocusts = CardManager.New(PluginGuid, "GeoLocusts",
+            CardManager.New(PluginGuid, "GeoLocusts",
                     "Geo Locusts", 0, 2, "The ravenous locusts, a would-be bringer of plague, if it werent for their diet.")
                 .SetDefaultPart1Card().SetPortrait(Asset.LoadTexture("GeoLocusts.png")
                 ).SetEmissivePortrait(Asset.LoadTexture("GeoLocustsEmission.png"))
@@ -56,7 +56,7 @@ namespace CoolMod
             
             // Replaces the pixel icon set on line 67. The later call takes effect.
             BloodSuckingAbility.SetPixelAbilityIcon(Asset.LoadTexture("BloodGuzzlerPixel.png"));
-            var Wrinkler = CardManager.New(PluginGuid, "Wrinkler", "Wrinkler", 1, 2, "")
+            CardManager.New(PluginGuid, "Wrinkler", "Wrinkler", 1, 2, "")
                 .SetPortrait(Asset.LoadTexture("Wrinkler.png")).SetEmissivePortrait(Asset.LoadTexture("WrinklerEmission.png"))
                 .AddAbilities(Ability.Transformer, BloodSuckingAbility.ability).SetPixelPortrait(Asset.LoadTexture("WrinklerPixel.png"))
                 .SetBonesCost(2)
@@ -92,7 +92,7 @@ namespace CoolMod
             ExplodingCorpse.ability = ExplosiveCorpse.ability;
             // Guts has no abilities and a single-space description. It is the card the
             // ExplodingCorpse ability uses to fill empty slots.
-            var Guts = CardManager.New(PluginGuid, "Guts", "Guts", 0, 1, " ").SetPortrait(
+            CardManager.New(PluginGuid, "Guts", "Guts", 0, 1, " ").SetPortrait(
                     Asset.LoadTexture("Guts.png")
                 ).SetEmissivePortrait(Asset.LoadTexture("GutsEmission.png")).AddAbilities().SetPixelPortrait(Asset.LoadTexture("GutsPixel.png"));
 
@@ -118,7 +118,7 @@ namespace CoolMod
             HouseMousecrawler.SetPassive();
             // HouseMouse reads this static ability id, so it must be set before any battle begins.
             HouseMouse.ability = HouseMousecrawler.ability;
-            var HouseMouseCard = CardManager.New(PluginGuid, "HouseMouse",
+            CardManager.New(PluginGuid, "HouseMouse",
                     "House Mouse", 1, 2, "The Persistent House Mouse, always at the top of your deck.")
                 .SetDefaultPart3Card().SetPortrait(Asset.LoadTexture("HouseMouse.png")
                 ).SetEmissivePortrait(Asset.LoadTexture("HouseMouseEmission.png"))
@@ -178,7 +178,7 @@ namespace CoolMod
                     typeof(Hopper), "banding.png")
                 .SetPixelAbilityIcon(Asset.LoadTexture("hopperPixel.png"));
             Hopper.ability = Hopperhopper.ability;
-            var LeepbotNEO = CardManager.New(PluginGuid, "LeepbotNeo",
+            CardManager.New(PluginGuid, "LeepbotNeo",
                     "L33pB0t NEO", 2, 4, "")
                 .SetDefaultPart3Card().SetPortrait(Asset.LoadTexture("L33pbotNEO.png")
                 ).SetEmissivePortrait(Asset.LoadTexture("L33pbotNEO.png"))
@@ -199,7 +199,7 @@ namespace CoolMod
             // DeadByte.ability, or that card gets the default value.
             DeadByte.ability = DeadByteAbility.ability;
             //librarian
-            var template = CardManager.New(PluginGuid, "Librarian", "Librarian", 1, 2, "")
+            CardManager.New(PluginGuid, "Librarian", "Librarian", 1, 2, "")
                 .SetPortrait(Asset.LoadTexture("portrait_librarian.png")).AddAbilities(DeadByte.ability)
                 .SetPixelPortrait(Asset.LoadTexture("pixellibrarian.png"));
         }
@@ -213,7 +213,7 @@ namespace CoolMod
                 .SetDefaultPart1Ability();
             Trample.ability = unstoppable.ability;
             
-            var LochNess = CardManager.New(PluginGuid, "LochNess",
+            CardManager.New(PluginGuid, "LochNess",
                     "Loch Ness Monster", 4, 2, "Ever elusive, and ever destructive, the Monster of Loch Ness is.")
                 .SetDefaultPart3Card().SetPortrait(Asset.LoadTexture("portrait_Nessie.png")
                 ).SetEmissivePortrait(Asset.LoadTexture("NessieEmission.png"))
@@ -258,7 +258,7 @@ namespace CoolMod
                     typeof(Moxify), "Gemified.png")
                 .SetPixelAbilityIcon(Asset.LoadTexture("GemifiedPixel.png"));
             Moxify.ability = GemifiedAbility.ability;
-            var MoxMirage = CardManager.New(PluginGuid, "MoxMirage", 
+            CardManager.New(PluginGuid, "MoxMirage", 
                     "Mox Mirage", 0, 1, "")
                 .SetDefaultPart3Card().SetPortrait(Asset.LoadTexture("portrait_fire.png"))
                 .SetEmissivePortrait(Asset.LoadTexture("portrait_fire.png"))

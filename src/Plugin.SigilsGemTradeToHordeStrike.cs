@@ -29,11 +29,9 @@ namespace CoolMod
 				// first playerSlots.Count entries of allSlots are scanned.
 				for (i = 0; i < Singleton<BoardManager>.Instance.playerSlots.Count; i++)
 				{
-					bool flag3 = Singleton<BoardManager>.Instance.allSlots[i].Card != null;
-					if (flag3)
+					if (Singleton<BoardManager>.Instance.allSlots[i].Card != null)
 					{
-						bool flag4 = Singleton<BoardManager>.Instance.allSlots[i].Card.HasTrait(Trait.Gem);
-						if (flag4)
+						if (Singleton<BoardManager>.Instance.allSlots[i].Card.HasTrait(Trait.Gem))
 						{
 							emptyslots.Add(Singleton<BoardManager>.Instance.allSlots[i]);
 						}
@@ -48,8 +46,7 @@ namespace CoolMod
 				};
 				// Always false, so the target choice can never be cancelled by this check.
 				Func<bool> result = () => false;
-				bool flag = emptyslots.Count > 0;
-				if (flag)
+				if (emptyslots.Count > 0)
 				{
 					// The same list serves as both the valid and the selectable targets.
 					yield return Singleton<BoardManager>.Instance.ChooseTarget(emptyslots, emptyslots, healer, null, null, result, CursorType.Target);
@@ -64,19 +61,15 @@ namespace CoolMod
 			/// </summary>
 			internal static IEnumerator cw(CardSlot cardslot)
 			{
-				bool flag = !(cardslot.Card != null);
-				if (!flag)
+				if (cardslot.Card != null)
 				{
 					// Ruby goes to cards lacking SkeletonStrafe, or having all of SkeletonStrafe,
 					// Flying and SharpQuills; Emerald goes to every other SkeletonStrafe card.
-					bool flag2 = cardslot.Card.HasAbility(Ability.SkeletonStrafe);
-					if (flag2)
+					if (cardslot.Card.HasAbility(Ability.SkeletonStrafe))
 					{
-						bool flag3 = cardslot.Card.HasAbility(Ability.Flying);
-						if (flag3)
+						if (cardslot.Card.HasAbility(Ability.Flying))
 						{
-							bool flag4 = cardslot.Card.HasAbility(Ability.SharpQuills);
-							if (flag4)
+							if (cardslot.Card.HasAbility(Ability.SharpQuills))
 							{
 								yield return Singleton<CardSpawner>.Instance.SpawnCardToHand(CardLoader.GetCardByName("MoxRuby"), 0.25f, null);
 							}
@@ -282,11 +275,9 @@ namespace CoolMod
 					// lone card still strikes once.
 					for (i = 0; i < Singleton<BoardManager>.Instance.playerSlots.Count; i++)
 					{
-						bool flag = Singleton<BoardManager>.Instance.playerSlots[i].Card != null;
-						if (flag)
+						if (Singleton<BoardManager>.Instance.playerSlots[i].Card != null)
 						{
-							bool flag2 = Singleton<BoardManager>.Instance.playerSlots[i].Card.name == base.Card.name;
-							if (flag2)
+							if (Singleton<BoardManager>.Instance.playerSlots[i].Card.name == base.Card.name)
 							{
 								this.hitslots.Add(base.Card.OpposingSlot());
 							}
@@ -296,11 +287,9 @@ namespace CoolMod
 					// check above.
 					for (i = 0; i < Singleton<BoardManager>.Instance.playerSlots.Count; i++)
 					{
-						bool flag3 = Singleton<BoardManager>.Instance.playerSlots[i].Card != null;
-						if (flag3)
+						if (Singleton<BoardManager>.Instance.playerSlots[i].Card != null)
 						{
-							bool flag4 = Singleton<BoardManager>.Instance.playerSlots[i].Card.Info.name == "Zombie";
-							if (flag4)
+							if (Singleton<BoardManager>.Instance.playerSlots[i].Card.Info.name == "Zombie")
 							{
 								this.hitslots.Add(base.Card.OpposingSlot());
 							}
@@ -313,11 +302,9 @@ namespace CoolMod
 					int i;
 					for (i = 0; i < Singleton<BoardManager>.Instance.opponentSlots.Count; i++)
 					{
-						bool flag5 = Singleton<BoardManager>.Instance.opponentSlots[i].Card != null;
-						if (flag5)
+						if (Singleton<BoardManager>.Instance.opponentSlots[i].Card != null)
 						{
-							bool flag6 = Singleton<BoardManager>.Instance.opponentSlots[i].Card.name == base.Card.name;
-							if (flag6)
+							if (Singleton<BoardManager>.Instance.opponentSlots[i].Card.name == base.Card.name)
 							{
 								this.hitslots.Add(base.Card.OpposingSlot());
 							}
@@ -325,11 +312,9 @@ namespace CoolMod
 					}
 					for (i = 0; i < Singleton<BoardManager>.Instance.opponentSlots.Count; i++)
 					{
-						bool flag7 = Singleton<BoardManager>.Instance.opponentSlots[i].Card != null;
-						if (flag7)
+						if (Singleton<BoardManager>.Instance.opponentSlots[i].Card != null)
 						{
-							bool flag8 = Singleton<BoardManager>.Instance.opponentSlots[i].Card.Info.name == "Zombie";
-							if (flag8)
+							if (Singleton<BoardManager>.Instance.opponentSlots[i].Card.Info.name == "Zombie")
 							{
 								this.hitslots.Add(base.Card.OpposingSlot());
 							}
@@ -350,11 +335,9 @@ namespace CoolMod
 					int i;
 					for (i = 0; i < Singleton<BoardManager>.Instance.playerSlots.Count; i++)
 					{
-						bool flag = Singleton<BoardManager>.Instance.playerSlots[i].Card != null;
-						if (flag)
+						if (Singleton<BoardManager>.Instance.playerSlots[i].Card != null)
 						{
-							bool flag2 = Singleton<BoardManager>.Instance.playerSlots[i].Card.name == base.Card.name;
-							if (flag2)
+							if (Singleton<BoardManager>.Instance.playerSlots[i].Card.name == base.Card.name)
 							{
 								this.hitslots.Add(base.Card.OpposingSlot());
 							}
@@ -362,11 +345,9 @@ namespace CoolMod
 					}
 					for (i = 0; i < Singleton<BoardManager>.Instance.playerSlots.Count; i++)
 					{
-						bool flag3 = Singleton<BoardManager>.Instance.playerSlots[i].Card != null;
-						if (flag3)
+						if (Singleton<BoardManager>.Instance.playerSlots[i].Card != null)
 						{
-							bool flag4 = Singleton<BoardManager>.Instance.playerSlots[i].Card.Info.name == "Zombie";
-							if (flag4)
+							if (Singleton<BoardManager>.Instance.playerSlots[i].Card.Info.name == "Zombie")
 							{
 								this.hitslots.Add(base.Card.OpposingSlot());
 							}
@@ -378,11 +359,9 @@ namespace CoolMod
 					int i;
 					for (i = 0; i < Singleton<BoardManager>.Instance.opponentSlots.Count; i++)
 					{
-						bool flag5 = Singleton<BoardManager>.Instance.opponentSlots[i].Card != null;
-						if (flag5)
+						if (Singleton<BoardManager>.Instance.opponentSlots[i].Card != null)
 						{
-							bool flag6 = Singleton<BoardManager>.Instance.opponentSlots[i].Card.name == base.Card.name;
-							if (flag6)
+							if (Singleton<BoardManager>.Instance.opponentSlots[i].Card.name == base.Card.name)
 							{
 								this.hitslots.Add(base.Card.OpposingSlot());
 							}
@@ -390,11 +369,9 @@ namespace CoolMod
 					}
 					for (i = 0; i < Singleton<BoardManager>.Instance.opponentSlots.Count; i++)
 					{
-						bool flag7 = Singleton<BoardManager>.Instance.opponentSlots[i].Card != null;
-						if (flag7)
+						if (Singleton<BoardManager>.Instance.opponentSlots[i].Card != null)
 						{
-							bool flag8 = Singleton<BoardManager>.Instance.opponentSlots[i].Card.Info.name == "Zombie";
-							if (flag8)
+							if (Singleton<BoardManager>.Instance.opponentSlots[i].Card.Info.name == "Zombie")
 							{
 								this.hitslots.Add(base.Card.OpposingSlot());
 							}
@@ -415,11 +392,9 @@ namespace CoolMod
 					int i;
 					for (i = 0; i < Singleton<BoardManager>.Instance.playerSlots.Count; i++)
 					{
-						bool flag = Singleton<BoardManager>.Instance.playerSlots[i].Card != null;
-						if (flag)
+						if (Singleton<BoardManager>.Instance.playerSlots[i].Card != null)
 						{
-							bool flag2 = Singleton<BoardManager>.Instance.playerSlots[i].Card.name == base.Card.name;
-							if (flag2)
+							if (Singleton<BoardManager>.Instance.playerSlots[i].Card.name == base.Card.name)
 							{
 								this.hitslots.Add(base.Card.OpposingSlot());
 							}
@@ -427,11 +402,9 @@ namespace CoolMod
 					}
 					for (i = 0; i < Singleton<BoardManager>.Instance.playerSlots.Count; i++)
 					{
-						bool flag3 = Singleton<BoardManager>.Instance.playerSlots[i].Card != null;
-						if (flag3)
+						if (Singleton<BoardManager>.Instance.playerSlots[i].Card != null)
 						{
-							bool flag4 = Singleton<BoardManager>.Instance.playerSlots[i].Card.Info.name == "Zombie";
-							if (flag4)
+							if (Singleton<BoardManager>.Instance.playerSlots[i].Card.Info.name == "Zombie")
 							{
 								this.hitslots.Add(base.Card.OpposingSlot());
 							}
@@ -443,11 +416,9 @@ namespace CoolMod
 					int i;
 					for (i = 0; i < Singleton<BoardManager>.Instance.opponentSlots.Count; i++)
 					{
-						bool flag5 = Singleton<BoardManager>.Instance.opponentSlots[i].Card != null;
-						if (flag5)
+						if (Singleton<BoardManager>.Instance.opponentSlots[i].Card != null)
 						{
-							bool flag6 = Singleton<BoardManager>.Instance.opponentSlots[i].Card.name == base.Card.name;
-							if (flag6)
+							if (Singleton<BoardManager>.Instance.opponentSlots[i].Card.name == base.Card.name)
 							{
 								this.hitslots.Add(base.Card.OpposingSlot());
 							}
@@ -455,11 +426,9 @@ namespace CoolMod
 					}
 					for (i = 0; i < Singleton<BoardManager>.Instance.opponentSlots.Count; i++)
 					{
-						bool flag7 = Singleton<BoardManager>.Instance.opponentSlots[i].Card != null;
-						if (flag7)
+						if (Singleton<BoardManager>.Instance.opponentSlots[i].Card != null)
 						{
-							bool flag8 = Singleton<BoardManager>.Instance.opponentSlots[i].Card.Info.name == "Zombie";
-							if (flag8)
+							if (Singleton<BoardManager>.Instance.opponentSlots[i].Card.Info.name == "Zombie")
 							{
 								this.hitslots.Add(base.Card.OpposingSlot());
 							}
@@ -485,8 +454,7 @@ namespace CoolMod
 		{
 			get
 			{
-				bool flag = Asset._assembly == null;
-				if (flag)
+				if (Asset._assembly == null)
 				{
 					Asset._assembly = Assembly.GetExecutingAssembly();
 				}

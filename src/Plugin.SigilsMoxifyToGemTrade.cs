@@ -31,7 +31,7 @@ namespace CoolMod
         /// </summary>
         public override IEnumerator OnOtherCardResolve(PlayableCard otherCard)
         {
-            if ((ResourcesManager.Instance as ResourcesManager).HasGem(GemType.Blue))
+            if (ResourcesManager.Instance.HasGem(GemType.Blue))
             {
                 if (Card.LacksTrait(Trait.Conduit))
                 {
@@ -47,7 +47,7 @@ namespace CoolMod
         }
         public override IEnumerator OnResolveOnBoard()
         {
-            if ((ResourcesManager.Instance as ResourcesManager).HasGem(GemType.Blue))
+            if (ResourcesManager.Instance.HasGem(GemType.Blue))
             {
                 if (Card.LacksTrait(Trait.Conduit))
                 {
@@ -64,13 +64,13 @@ namespace CoolMod
         {
             // The buff only applies when target.Info is the same object as this card's Info, so in
             // practice only the card itself gains +2 attack while an orange gem is held.
-            return ((ResourcesManager.Instance as ResourcesManager).HasGem(GemType.Orange) && target.Info == Card.Info) ? 2 : 0;
+            return (ResourcesManager.Instance.HasGem(GemType.Orange) && target.Info == Card.Info) ? 2 : 0;
         }
 
         public int GetPassiveHealthBuff(PlayableCard target)
         {
             // Same self-only check as the attack buff: +1 health while a green gem is held.
-            return ((ResourcesManager.Instance as ResourcesManager).HasGem(GemType.Green) && target.Info == Card.Info) ? 1 : 0;
+            return (ResourcesManager.Instance.HasGem(GemType.Green) && target.Info == Card.Info) ? 1 : 0;
         }
     }
         public class SecondChance : AbilityBehaviour

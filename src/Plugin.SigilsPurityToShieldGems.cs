@@ -8,7 +8,6 @@ using HarmonyLib;
 using UnityEngine;
 using InscryptionAPI.Card;
 using InscryptionAPI.Triggers;
-using Object = UnityEngine.Object;
 using TextBox = GBC.TextBox;
 
 namespace CoolMod
@@ -283,7 +282,7 @@ namespace CoolMod
             /// </summary>
             public int GetPassiveHealthBuff(PlayableCard target)
             {
-                if ((Object)target.Info != (Object)Card.Info)
+                if (target.Info != Card.Info)
                     return 0;
                 return x;
             }

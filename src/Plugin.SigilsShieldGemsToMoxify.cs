@@ -168,7 +168,7 @@ namespace CoolMod
             }
             public override bool RespondsToOtherCardAssignedToSlot(PlayableCard otherCard)
             {
-                return true; ;
+                return true;
             }
 
             /// <summary>
@@ -382,12 +382,10 @@ namespace CoolMod
                     get
                     {
 
-                        CardModificationInfo heal2 = new CardModificationInfo()
+                        return new CardModificationInfo()
                         {
                             healthAdjustment = 1
                         };
-
-                        return heal2;
                     }
                 }
             }
@@ -617,12 +615,10 @@ namespace CoolMod
                     get
                     {
 
-                        CardModificationInfo healer = new CardModificationInfo()
+                        return new CardModificationInfo()
                         {
                             healthAdjustment = 3
                         };
-
-                        return healer;
                     }
                 }
                 /// <summary>

@@ -131,7 +131,7 @@ namespace CoolMod
             // postfix.
             harmony.PatchAll(typeof(Plugin));
 
-            var abilityInfo = AbilityManager.New("mirevel.inscryption.coolmod",
+            AbilityManager.New("mirevel.inscryption.coolmod",
                 "Purity",
                 "if a creature opposes [creature], it's sigils are negated.",
                 typeof(Purity), "pixelconduitprot.png")
@@ -419,12 +419,11 @@ namespace CoolMod
 
             public override int[] GetStatValues()
             {
-                int[] array = new int[]
+                return new int[]
 				{
 					x,
 					0
 				};
-                return array;
             }
         }
 
@@ -535,8 +534,7 @@ namespace CoolMod
             /// </summary>
             public List<CardSlot> GetOpposingSlots(List<CardSlot> originalSlots, List<CardSlot> otherAddedSlots)
             {
-                List<CardSlot> slots = Singleton<BoardManager>.Instance.GetAdjacentSlots(Card.OpposingSlot());
-                return slots;
+                return Singleton<BoardManager>.Instance.GetAdjacentSlots(Card.OpposingSlot());
             }
 
             public bool RespondsToPreSlotAttackSequence(CardSlot attackingSlot)

@@ -55,10 +55,10 @@ namespace CoolMod
             DoubleAntsInfo.gbcDescription = "the power of [creature] is equal to double the amount of ants sacrificed to play it.";
             // Anteater's printed attack is 0 because the AntFeast stat icon supplies its attack
             // value. MadeOfStone is added alongside.
-            CardManager.New("mirevel.inscryption.coolmod", "Anteater", "Anteater", 0, 3, "The Insectivorous Ant Eater, a peculiar diet for a peculiar beast.").SetDefaultPart1Card().SetPortrait(Asset.LoadTexture("AntEater.png"), default(FilterMode?)).SetEmissivePortrait(Asset.LoadTexture("AntEaterEmission.png"), default(FilterMode?)).SetStatIcon(DoubleAntsInfo.iconType).AddAbilities(new Ability[]
+            CardManager.New("mirevel.inscryption.coolmod", "Anteater", "Anteater", 0, 3, "The Insectivorous Ant Eater, a peculiar diet for a peculiar beast.").SetDefaultPart1Card().SetPortrait(Asset.LoadTexture("AntEater.png")).SetEmissivePortrait(Asset.LoadTexture("AntEaterEmission.png")).SetStatIcon(DoubleAntsInfo.iconType).AddAbilities(new Ability[]
             {
             Ability.MadeOfStone
-            }).SetPixelPortrait(Asset.LoadTexture("AntEaterPixel.png"), default(FilterMode?)).SetGBCPlayable(CardTemple.Nature).SetBloodCost(3);
+            }).SetPixelPortrait(Asset.LoadTexture("AntEaterPixel.png")).SetGBCPlayable(CardTemple.Nature).SetBloodCost(3);
         }
 
         void Add_BackportAnts()
@@ -87,11 +87,11 @@ namespace CoolMod
             CardManager.BaseGameCards.CardByName("XformerPorcupineBot").SetGBCPlayable(CardTemple.Tech).SetPixelPortrait("porcupinebotquill.png");
             // Privateer's ability list includes Anchor.ability, so Anchor's static field must
             // already be assigned when this runs.
-            CardManager.New("mirevel.inscryption.coolmod", "Privateer", "Privateer", 1, 1, "").SetPortrait(Asset.LoadTexture("portrait_fire.png"), default(FilterMode?)).SetEmissivePortrait(Asset.LoadTexture("portrait_fire.png"), default(FilterMode?)).AddAbilities(new Ability[]
+            CardManager.New("mirevel.inscryption.coolmod", "Privateer", "Privateer", 1, 1, "").SetPortrait(Asset.LoadTexture("portrait_fire.png")).SetEmissivePortrait(Asset.LoadTexture("portrait_fire.png")).AddAbilities(new Ability[]
             {
             Ability.LatchFireHandler,
             Plugin.Anchor.ability
-            }).SetPixelPortrait(Asset.LoadTexture("privateer.png"), default(FilterMode?)).SetGBCPlayable(CardTemple.Undead).SetBonesCost(4);
+            }).SetPixelPortrait(Asset.LoadTexture("privateer.png")).SetGBCPlayable(CardTemple.Undead).SetBonesCost(4);
         }
         private void AddCustomDeathCard()
         {
@@ -118,7 +118,7 @@ namespace CoolMod
             // The pixel icon sprite covers the full texture, with its pivot at the centre and 100
             // pixels per unit. If the rect were smaller than the texture, the icon would be
             // cropped.
-            Sprite pixelicon = Sprite.Create(tex2d, new Rect(0,0,(float)tex2d.width,(float)tex2d.height), new Vector2(0.5f,0.5f),100);
+            Sprite pixelicon = Sprite.Create(tex2d, new Rect(0,0,tex2d.width,tex2d.height), new Vector2(0.5f,0.5f),100);
             AbilityInfo PyroInfo = AbilityManager.New("mirevel.inscryption.coolmod", "Pyromania", "spend 3 bones to create a fire card in a chosen space.", typeof(Plugin.Kite), Asset.LoadTexture("Pyromania.png"));
             PyroInfo.pixelIcon = pixelicon;
             PyroInfo.powerLevel = 4;
@@ -128,9 +128,9 @@ namespace CoolMod
             // Kite.ability only sees the right value after this line has run.
             Plugin.Kite.ability = PyroInfo.ability;
 
-            CardManager.New("mirevel.inscryption.coolmod", "BlackKite", "Black Kite", 2, 2, "Some creatures just want to watch the world burn.").SetPortrait(Asset.LoadTexture("portrait_BlackKite.png"), default(FilterMode?)).SetEmissivePortrait(Asset.LoadTexture("BlackKiteEmission.png"), default(FilterMode?)).AddAbilities(new Ability[]
+            CardManager.New("mirevel.inscryption.coolmod", "BlackKite", "Black Kite", 2, 2, "Some creatures just want to watch the world burn.").SetPortrait(Asset.LoadTexture("portrait_BlackKite.png")).SetEmissivePortrait(Asset.LoadTexture("BlackKiteEmission.png")).AddAbilities(new Ability[]
             {
-            PyroInfo.ability}).SetPixelPortrait(Asset.LoadTexture("BlackKite.png"), default(FilterMode?)).SetGBCPlayable(CardTemple.Nature).SetBloodCost(2).AddTribes(Tribe.Bird);
+            PyroInfo.ability}).SetPixelPortrait(Asset.LoadTexture("BlackKite.png")).SetGBCPlayable(CardTemple.Nature).SetBloodCost(2).AddTribes(Tribe.Bird);
         }
         
         void Add_Blunderbuster()
@@ -140,9 +140,9 @@ namespace CoolMod
             // instead of a hand-made Sprite.
             AbilityInfo BlunderBuststrike = AbilityManager.New("mirevel.inscryption.coolmod", "Blunder Buster", "[creature] attacks forward, as well as doing half damage diagonally", typeof(Plugin.Blunderbuststrike), "Spreadshot.png").SetPixelAbilityIcon(Asset.LoadTexture("SpreadshotPixel.png"));
             Plugin.Blunderbuststrike.ability = BlunderBuststrike.ability;
-            CardInfo r = CardManager.New("mirevel.inscryption.coolmod", "GrimoraMod_Blunderbuster", "Blunderbuster", 2, 3, " Inaccurate, heavy recoil, but ill be damned if it doesnt hurt! ").SetDefaultPart3Card().SetPortrait(Asset.LoadTexture("BlunderBuster.png"), default(FilterMode?)).SetEmissivePortrait(Asset.LoadTexture("BlunderBusterEmission.png"), default(FilterMode?)).AddAbilities(new Ability[]
+            CardInfo r = CardManager.New("mirevel.inscryption.coolmod", "GrimoraMod_Blunderbuster", "Blunderbuster", 2, 3, " Inaccurate, heavy recoil, but ill be damned if it doesnt hurt! ").SetDefaultPart3Card().SetPortrait(Asset.LoadTexture("BlunderBuster.png")).SetEmissivePortrait(Asset.LoadTexture("BlunderBusterEmission.png")).AddAbilities(new Ability[]
             {
-            BlunderBuststrike.ability}).SetPixelPortrait(Asset.LoadTexture("BlunderBusterPixel.png"), default(FilterMode?)).SetGBCPlayable(CardTemple.Undead).SetBonesCost(7);
+            BlunderBuststrike.ability}).SetPixelPortrait(Asset.LoadTexture("BlunderBusterPixel.png")).SetGBCPlayable(CardTemple.Undead).SetBonesCost(7);
             CardManager.Add("arackulele.inscryption.grimoramod", r);
         }
 
@@ -150,11 +150,11 @@ namespace CoolMod
         {
             // Bottom Feeder is given GBCPlayable twice: once through SetGBCPlayable and once
             // through a direct add to metaCategories.
-            CardManager.New("mirevel.inscryption.coolmod", "BottomFeeders", "Bottom Feeder", 0, 1, "The Aquatic Bottom Feeder, trawling the bottoms of the river.").SetDefaultPart1Card().SetPortrait(Asset.LoadTexture("portrait_bottomfeeder.png"), default(FilterMode?)).SetEmissivePortrait(Asset.LoadTexture("portrait_bottomfeeder_emission.png"), default(FilterMode?)).AddAbilities(new Ability[]
+            CardManager.New("mirevel.inscryption.coolmod", "BottomFeeders", "Bottom Feeder", 0, 1, "The Aquatic Bottom Feeder, trawling the bottoms of the river.").SetDefaultPart1Card().SetPortrait(Asset.LoadTexture("portrait_bottomfeeder.png")).SetEmissivePortrait(Asset.LoadTexture("portrait_bottomfeeder_emission.png")).AddAbilities(new Ability[]
             {
             Ability.Submerge,
             Ability.MadeOfStone
-            }).SetPixelPortrait(Asset.LoadTexture("FeederPixel.png"), default(FilterMode?)).SetGBCPlayable(CardTemple.Nature).SetBloodCost(1).AddMetaCategories(new CardMetaCategory[]
+            }).SetPixelPortrait(Asset.LoadTexture("FeederPixel.png")).SetGBCPlayable(CardTemple.Nature).SetBloodCost(1).AddMetaCategories(new CardMetaCategory[]
             {
             CardMetaCategory.ChoiceNode,
             CardMetaCategory.TraderOffer
@@ -164,7 +164,7 @@ namespace CoolMod
         void Add_Cartographer()
         {
             Texture2D tex2d = Asset.LoadTexture("ExplorererPixel.png");
-            Sprite pixelicon = Sprite.Create(tex2d, new Rect(0,0,(float)tex2d.width,(float)tex2d.height), new Vector2(0.5f,0.5f),100);
+            Sprite pixelicon = Sprite.Create(tex2d, new Rect(0,0,tex2d.width,tex2d.height), new Vector2(0.5f,0.5f),100);
             AbilityInfo ExploreInfo = AbilityManager.New("mirevel.inscryption.coolmod", "Explorer", "pay four bones to draw cards equal to the amount of different temples on your side of the board.", typeof(Plugin.Explorer), Asset.LoadTexture("Explorer.png"));
             ExploreInfo.pixelIcon = pixelicon;
             ExploreInfo.powerLevel = 4;
@@ -174,8 +174,8 @@ namespace CoolMod
             // Unlike Pyromania, this ability is not marked with SetDefaultPart1Ability.
             Plugin.Explorer.ability = ExploreInfo.ability;
 
-            CardInfo a = CardManager.New("mirevel.inscryption.coolmod", "Cartographer", "Cartographer", 1, 2, "Mapping out the lands, revealing hidden knowledge through exploration.").SetDefaultPart3Card().SetPortrait(Asset.LoadTexture("portrait_Cartographer.png"), default(FilterMode?)).SetEmissivePortrait(Asset.LoadTexture("CartographerEmission.png"), default(FilterMode?)).AddAbilities(new Ability[]{
-            ExploreInfo.ability}).SetPixelPortrait(Asset.LoadTexture("Cartographer.png"), default(FilterMode?)).SetGBCPlayable(CardTemple.Undead).SetBonesCost(4);
+            CardInfo a = CardManager.New("mirevel.inscryption.coolmod", "Cartographer", "Cartographer", 1, 2, "Mapping out the lands, revealing hidden knowledge through exploration.").SetDefaultPart3Card().SetPortrait(Asset.LoadTexture("portrait_Cartographer.png")).SetEmissivePortrait(Asset.LoadTexture("CartographerEmission.png")).AddAbilities(new Ability[]{
+            ExploreInfo.ability}).SetPixelPortrait(Asset.LoadTexture("Cartographer.png")).SetGBCPlayable(CardTemple.Undead).SetBonesCost(4);
 
             // Cartographer is registered a second time under the grimoramod GUID, the same way as
             // Blunderbuster. Without this call, only this mod's GUID holds the card.
@@ -183,11 +183,11 @@ namespace CoolMod
         }
         void Add_Cerberus()
         {
-            CardManager.New("mirevel.inscryption.coolmod", "Cerberus", "Cerberus", 3, 3, "Cerberus, Guardian of Hell, none get past this guardian of the depths.").SetDefaultPart1Card().SetPortrait(Asset.LoadTexture("Cerberus.png"), default(FilterMode?)).SetEmissivePortrait(Asset.LoadTexture("CerberusEmission.png"), default(FilterMode?)).AddAbilities(new Ability[]
+            CardManager.New("mirevel.inscryption.coolmod", "Cerberus", "Cerberus", 3, 3, "Cerberus, Guardian of Hell, none get past this guardian of the depths.").SetDefaultPart1Card().SetPortrait(Asset.LoadTexture("Cerberus.png")).SetEmissivePortrait(Asset.LoadTexture("CerberusEmission.png")).AddAbilities(new Ability[]
             {
             Ability.Brittle,
             Ability.Deathtouch
-            }).SetPixelPortrait(Asset.LoadTexture("CerberusPixel.png"), default(FilterMode?)).SetGBCPlayable(CardTemple.Nature).AddMetaCategories(new CardMetaCategory[]
+            }).SetPixelPortrait(Asset.LoadTexture("CerberusPixel.png")).SetGBCPlayable(CardTemple.Nature).AddMetaCategories(new CardMetaCategory[]
             {
             CardMetaCategory.GBCPack
             }).SetRare().SetBloodCost(3);
@@ -198,11 +198,11 @@ namespace CoolMod
         {
             // Tube Blenny relies on SentrySubmerge.ability, which must already be set when this
             // runs.
-            CardManager.New("mirevel.inscryption.coolmod", "TubeBlenny", "Tube Blenny", 0, 1, "The territorial blenny, refuting any attempts into its home.").SetDefaultPart1Card().SetPortrait(Asset.LoadTexture("TubeBlenny.png"), default(FilterMode?)).SetEmissivePortrait(Asset.LoadTexture("TubeBlennyEmission.png"), default(FilterMode?)).AddAbilities(new Ability[]
+            CardManager.New("mirevel.inscryption.coolmod", "TubeBlenny", "Tube Blenny", 0, 1, "The territorial blenny, refuting any attempts into its home.").SetDefaultPart1Card().SetPortrait(Asset.LoadTexture("TubeBlenny.png")).SetEmissivePortrait(Asset.LoadTexture("TubeBlennyEmission.png")).AddAbilities(new Ability[]
             {
             Ability.Submerge,
             Plugin.SentrySubmerge.ability
-            }).SetPixelPortrait(Asset.LoadTexture("TubeeBlennyPixel.png"), default(FilterMode?)).SetGBCPlayable(CardTemple.Nature).AddMetaCategories(new CardMetaCategory[]
+            }).SetPixelPortrait(Asset.LoadTexture("TubeeBlennyPixel.png")).SetGBCPlayable(CardTemple.Nature).AddMetaCategories(new CardMetaCategory[]
             {
             CardMetaCategory.ChoiceNode,
             CardMetaCategory.TraderOffer
@@ -212,11 +212,11 @@ namespace CoolMod
         {
             // Software Pirate's meta categories include DeathRegion, and FalseMoon uses
             // BeastRegion in the same way. Both are members of Plugin that are not shown here.
-            CardManager.New("mirevel.inscryption.coolmod", "SoftwarePirate", "Software Pirate", 1, 2, "").SetDefaultPart3Card().SetPortrait(Asset.LoadTexture("SoftwarePirate.png"), default(FilterMode?)).SetEmissivePortrait(Asset.LoadTexture("SoftwarePirate.png"), default(FilterMode?)).AddAbilities(new Ability[]
+            CardManager.New("mirevel.inscryption.coolmod", "SoftwarePirate", "Software Pirate", 1, 2, "").SetDefaultPart3Card().SetPortrait(Asset.LoadTexture("SoftwarePirate.png")).SetEmissivePortrait(Asset.LoadTexture("SoftwarePirate.png")).AddAbilities(new Ability[]
             {
             Plugin.LootersDraw.ability,
             Plugin.Anchor.ability
-            }).SetPixelPortrait(Asset.LoadTexture("SoftwarePiratePixel.png"), default(FilterMode?)).SetGBCPlayable(CardTemple.Tech).AddMetaCategories(new CardMetaCategory[]
+            }).SetPixelPortrait(Asset.LoadTexture("SoftwarePiratePixel.png")).SetGBCPlayable(CardTemple.Tech).AddMetaCategories(new CardMetaCategory[]
             {
             CardMetaCategory.ChoiceNode,
             CardMetaCategory.TraderOffer,
@@ -226,10 +226,10 @@ namespace CoolMod
 
         void Add_FalseMoon()
         {
-            CardManager.New("mirevel.inscryption.coolmod", "FalseMoon", "False Moon", 1, 5, "").SetDefaultPart3Card().SetPortrait(Asset.LoadTexture("FalseMoon.png"), default(FilterMode?)).SetEmissivePortrait(Asset.LoadTexture("FalseMoon.png"), default(FilterMode?)).AddAbilities(new Ability[]
+            CardManager.New("mirevel.inscryption.coolmod", "FalseMoon", "False Moon", 1, 5, "").SetDefaultPart3Card().SetPortrait(Asset.LoadTexture("FalseMoon.png")).SetEmissivePortrait(Asset.LoadTexture("FalseMoon.png")).AddAbilities(new Ability[]
             {
             Ability.Burrower
-            }).SetPixelPortrait(Asset.LoadTexture("FalseMoonPixel.png"), default(FilterMode?)).SetGBCPlayable(CardTemple.Tech).AddMetaCategories(new CardMetaCategory[]
+            }).SetPixelPortrait(Asset.LoadTexture("FalseMoonPixel.png")).SetGBCPlayable(CardTemple.Tech).AddMetaCategories(new CardMetaCategory[]
             {
             CardMetaCategory.ChoiceNode,
             CardMetaCategory.TraderOffer,
@@ -244,13 +244,13 @@ namespace CoolMod
             // card, because that card reads this static field. If the order is reversed, the death
             // card gets the field's default value.
             Plugin.Purity.ability = Purify.ability;
-            // Blunt is registered as a special triggered ability named "Special". Its returned Id
-            // is kept in Heavy, but no card in this method is given it.
-            SpecialTriggeredAbility Heavy = SpecialTriggeredAbilityManager.Add("mirevel.inscryption.coolmod", "Special", typeof(Plugin.Blunt)).Id;
-            CardInfo R1 = CardManager.New("mirevel.inscryption.coolmod", "CoffeeMage", "Coffee Mage", 1, 1, " ").SetDefaultPart3Card().SetPortrait(Asset.LoadTexture("portrait_bottomfeeder.png"), default(FilterMode?)).SetEmissivePortrait(Asset.LoadTexture("portrait_bottomfeeder_emission.png"), default(FilterMode?)).AddAbilities(new Ability[]
+            // Blunt is registered as a special triggered ability named "Special". No card in this
+            // method is given it.
+            SpecialTriggeredAbilityManager.Add("mirevel.inscryption.coolmod", "Special", typeof(Plugin.Blunt));
+            CardInfo R1 = CardManager.New("mirevel.inscryption.coolmod", "CoffeeMage", "Coffee Mage", 1, 1, " ").SetDefaultPart3Card().SetPortrait(Asset.LoadTexture("portrait_bottomfeeder.png")).SetEmissivePortrait(Asset.LoadTexture("portrait_bottomfeeder_emission.png")).AddAbilities(new Ability[]
             {
             Purify.ability
-            }).SetPixelPortrait(Asset.LoadTexture("CoffeeMage.png"), default(FilterMode?)).SetGBCPlayable(CardTemple.Wizard);
+            }).SetPixelPortrait(Asset.LoadTexture("CoffeeMage.png")).SetGBCPlayable(CardTemple.Wizard);
             List<GemType> ListGem = new List<GemType>
             {
             GemType.Blue
@@ -258,11 +258,11 @@ namespace CoolMod
             // Coffee Mage sets blood, bones and energy to 0 and needs one Blue gem. The
             // GBCPlayable category is pushed straight onto metaCategories after SetGBCPlayable has
             // run, so it can end up listed twice.
-            R1.SetCost(new int?(0), new int?(0), new int?(0), ListGem).metaCategories.Add(CardMetaCategory.GBCPlayable);
-            CardInfo R2 = CardManager.New("mirevel.inscryption.coolmod", "Excorcist", "Excorcist", 1, 3, "Attempts to purge spirits rarely return positive.").SetDefaultPart3Card().SetPortrait(Asset.LoadTexture("Exorcist.png"), default(FilterMode?)).SetEmissivePortrait(Asset.LoadTexture("ExorcistEmission.png"), default(FilterMode?)).AddAbilities(new Ability[]
+            R1.SetCost(0, 0, 0, ListGem).metaCategories.Add(CardMetaCategory.GBCPlayable);
+            CardInfo R2 = CardManager.New("mirevel.inscryption.coolmod", "Excorcist", "Excorcist", 1, 3, "Attempts to purge spirits rarely return positive.").SetDefaultPart3Card().SetPortrait(Asset.LoadTexture("Exorcist.png")).SetEmissivePortrait(Asset.LoadTexture("ExorcistEmission.png")).AddAbilities(new Ability[]
             {
             Purify.ability
-            }).SetPixelPortrait(Asset.LoadTexture("ExorcistPixel.png"), default(FilterMode?)).SetGBCPlayable(CardTemple.Undead).SetBonesCost(6);
+            }).SetPixelPortrait(Asset.LoadTexture("ExorcistPixel.png")).SetGBCPlayable(CardTemple.Undead).SetBonesCost(6);
             // Only Excorcist is re-added under the grimoramod GUID. Coffee Mage stays under this
             // mod's GUID alone.
             CardManager.Add("arackulele.inscryption.grimoramod", R2);
