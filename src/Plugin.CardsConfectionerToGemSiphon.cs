@@ -86,7 +86,7 @@ namespace CoolMod
 
         private void Add_CopperConduit()
         {
-            var Copper_Conduit = AbilityManager.New(
+            var Convalescence = AbilityManager.New(
                 PluginGuid,
                 "Convolescence",
                 "if [creature] completes a circuit, [creature] gains +1 health every turn.",
@@ -95,13 +95,13 @@ namespace CoolMod
 
             // Marking the ability as a conduit ability is what lets the game treat the circuit
             // condition in the description as applying to this sigil.
-            Copper_Conduit.conduit = true;
+            Convalescence.conduit = true;
 
             CardManager.New(PluginGuid, "CopperConduit", "Copper Conduit", 0, 1)
                 .SetDefaultPart3Card()
                 .SetPortrait(Asset.LoadTexture("CopperConduit.png"))
                 .SetEmissivePortrait(Asset.LoadTexture("CopperConduit.png"))
-                .AddAbilities(Copper_Conduit.ability)
+                .AddAbilities(Convalescence.ability)
                 .SetPixelPortrait(Asset.LoadTexture("CopperConduitPixel.png")).SetGBCPlayable(CardTemple.Tech).SetEnergyCost(cost: 3).AddMetaCategories(TechRegion).HasConduitAbility();
 
         }

@@ -98,12 +98,12 @@ namespace CoolMod
 
             
             
-            var template = CardManager.New(PluginGuid, "GrimoraMod_BloatedBody", "Bloated Body", 1, 1, "Grotesque, this old body could blow at any moment.").SetPortrait(
+            var BloatedBody = CardManager.New(PluginGuid, "GrimoraMod_BloatedBody", "Bloated Body", 1, 1, "Grotesque, this old body could blow at any moment.").SetPortrait(
                 Asset.LoadTexture("BloatedBody.png")
             ).SetEmissivePortrait(Asset.LoadTexture("BloatedBodyEmission.png"))
                 .AddAbilities(ExplosiveCorpse.ability).SetPixelPortrait(Asset.LoadTexture("BloatedBodyPixel.png")).SetGBCPlayable(CardTemple.Undead).SetBonesCost(4);
             // Same cross-registration with the Grimora mod as for Grandma.
-            CardManager.Add("arackulele.inscryption.grimoramod", template);
+            CardManager.Add("arackulele.inscryption.grimoramod", BloatedBody);
         }
         
         private void Add_HouseMouse()

@@ -428,7 +428,7 @@ namespace CoolMod
             // ChoiceNode and TraderOffer are added first, and GBCPlayable is added again at the
             // end of the chain. Adding the same category twice should not change which pools the
             // card joins.
-            CardInfo ZomebieHorde = CardManager.New(
+            CardInfo ZombieHorde = CardManager.New(
                 PluginGuid,
                 "GrimoraMod_ZombieHorde",
                 "Zombie Horde",
@@ -444,7 +444,7 @@ namespace CoolMod
                 .SetBonesCost(4)
                 .AddMetaCategories(CardMetaCategory.GBCPlayable);
             // Shares the card with the companion expansion, as with Sickly Queen.
-            CardManager.Add("arackulele.inscryption.grimoramod", ZomebieHorde);
+            CardManager.Add("arackulele.inscryption.grimoramod", ZombieHorde);
         }
     }
 }

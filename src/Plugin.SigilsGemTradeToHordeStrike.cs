@@ -23,7 +23,7 @@ namespace CoolMod
 			/// </summary>
 			public override IEnumerator Activate()
 			{
-				List<CardSlot> emptyslots = new List<CardSlot>();
+				List<CardSlot> gemslots = new List<CardSlot>();
 				int i;
 				// The bound is the player slot count but indexing is into allSlots, so only the
 				// first playerSlots.Count entries of allSlots are scanned.
@@ -33,23 +33,23 @@ namespace CoolMod
 					{
 						if (Singleton<BoardManager>.Instance.allSlots[i].Card.HasTrait(Trait.Gem))
 						{
-							emptyslots.Add(Singleton<BoardManager>.Instance.allSlots[i]);
+							gemslots.Add(Singleton<BoardManager>.Instance.allSlots[i]);
 						}
 					}
 				}
 				Debug.Log("pressed");
 				// ChooseTarget calls this per chosen slot; the trade runs as its own coroutine, so
 				// Activate does not wait for it.
-				Action<CardSlot> healer = delegate (CardSlot x)
+				Action<CardSlot> trade = delegate (CardSlot x)
 				{
-					base.StartCoroutine(GemTrade.cw(x));
+					base.StartCoroutine(GemTrade.TradeGem(x));
 				};
 				// Always false, so the target choice can never be cancelled by this check.
-				Func<bool> result = () => false;
-				if (emptyslots.Count > 0)
+				Func<bool> cancelCondition = () => false;
+				if (gemslots.Count > 0)
 				{
 					// The same list serves as both the valid and the selectable targets.
-					yield return Singleton<BoardManager>.Instance.ChooseTarget(emptyslots, emptyslots, healer, null, null, result, CursorType.Target);
+					yield return Singleton<BoardManager>.Instance.ChooseTarget(gemslots, gemslots, trade, null, null, cancelCondition, CursorType.Target);
 				}
 				yield break;
 			}
@@ -59,7 +59,7 @@ namespace CoolMod
 			/// <summary>
 			/// Picks the gem handed out from the chosen card's abilities, then destroys that card.
 			/// </summary>
-			internal static IEnumerator cw(CardSlot cardslot)
+			internal static IEnumerator TradeGem(CardSlot cardslot)
 			{
 				if (cardslot.Card != null)
 				{
@@ -119,13 +119,13 @@ namespace CoolMod
 			public override IEnumerator OnDie(bool wasSacrifice, PlayableCard killer)
 			{
 				// The pool is rebuilt on every death, so it follows the current pixel card list.
-				this.randomize();
+				this.RebuildPool();
 				// Range's upper bound is exclusive, so any index from 0 to Count - 1 can come up;
 				// an empty pool would make this index fail.
 				yield return Singleton<CardSpawner>.Instance.SpawnCardToHand(this.cards[SeededRandom.Range(0, this.cards.Count, base.GetRandomSeed())], 0.25f, null);
 			}
 
-			private void randomize()
+			private void RebuildPool()
 			{
 				// The seed is incremented but the draw uses GetRandomSeed, not this field.
 				this.seed++;

@@ -98,10 +98,10 @@ namespace CoolMod
             {   
                 // A dying Skeleton is not replaced. Without this check, each Skeleton that died
                 // would spawn another in its slot.
-                bool notAScarecrow = card.Info.name != CardLoader.GetCardByName("Skeleton").name;
+                bool notASkeleton = card.Info.name != CardLoader.GetCardByName("Skeleton").name;
 
                 // Card.OnBoard stops a card that has left the board from still spawning Skeletons.
-                if(notAScarecrow && Card.OnBoard)
+                if(notASkeleton && Card.OnBoard)
                 {
                     Debug.Log("spawn");
 
@@ -558,7 +558,7 @@ namespace CoolMod
 
             public override bool CanActivate() => true;
 
-            public PlayableCard card2 = null;
+            public PlayableCard rebootedcard = null;
 
             public override IEnumerator Activate()
             {
@@ -573,17 +573,17 @@ namespace CoolMod
                         if (BoardManager.Instance.PlayerSlotsCopy[i].WithinConduitCircuit)
                     {
                         yield return new WaitForSeconds(0.1f);
-                        // The card is kept in card2 before it dies, because its slot will be empty
-                        // once it has died.
-                        this.card2 = BoardManager.Instance.PlayerSlotsCopy[i].Card;
+                        // The card is kept in rebootedcard before it dies, because its slot will be
+                        // empty once it has died.
+                        this.rebootedcard = BoardManager.Instance.PlayerSlotsCopy[i].Card;
                         // 44 damage is enough to kill nearly any card. A fresh copy from the same
                         // info is then made in the same slot, which drops any mods or damage the
                         // card had picked up on the board; a card that survives keeps its slot.
                         yield return BoardManager.Instance.PlayerSlotsCopy[i].Card.TakeDamage(44, null);
                         yield return new WaitForSeconds(0.05f);
-                        Debug.Log(this.card2);
-                        if (this.card2.Dead)
-                            yield return BoardManager.Instance.CreateCardInSlot(card2.Info, card2.slot, 0.1f, true);
+                        Debug.Log(this.rebootedcard);
+                        if (this.rebootedcard.Dead)
+                            yield return BoardManager.Instance.CreateCardInSlot(rebootedcard.Info, rebootedcard.slot, 0.1f, true);
                         // One bone is spent for each card in the circuit. The shown code does not
                         // check the bone count first.
                         yield return ResourcesManager.Instance.SpendBones(1);

@@ -73,7 +73,7 @@ namespace CoolMod
             {
                 get
                 {
-                    CardModificationInfo i = new CardModificationInfo
+                    CardModificationInfo mod = new CardModificationInfo
                     {
                         negateAbilities = new List<Ability> { }
                     };
@@ -83,15 +83,15 @@ namespace CoolMod
                     {
                         foreach (CardModificationInfo item in Card.OpposingSlot().Card.TemporaryMods)
                         {
-                            i.negateAbilities.AddRange(item.abilities);
+                            mod.negateAbilities.AddRange(item.abilities);
                         }
                     }
                     if (Card.OpposingSlot().Card.Info.Abilities != null)
                     {
-                        i.negateAbilities.AddRange(Card.OpposingSlot().Card.Info.Abilities);
+                        mod.negateAbilities.AddRange(Card.OpposingSlot().Card.Info.Abilities);
                     }
 
-                    return i;
+                    return mod;
                 }
             }
             /// <summary>

@@ -328,14 +328,14 @@ namespace CoolMod
                 {
                     return true;
                 }
-                private Card deadcard = null;
+                private Card damagedcard = null;
                 /// <summary>
                 /// This records the last card that took damage from anyone.
                 /// </summary>
                 public override IEnumerator OnOtherCardDealtDamage(PlayableCard attacker, int amount, PlayableCard target)
                 {
 
-                    deadcard = target;
+                    damagedcard = target;
                     return base.OnOtherCardDealtDamage(attacker, amount, target);
                 }
 
@@ -484,11 +484,11 @@ namespace CoolMod
                             emptyslots.Add(BoardManager.Instance.playerSlots[i]);
                         }
                     }
-                    Action<CardSlot> healer = (CardSlot x) => base.StartCoroutine(ck(x));
+                    Action<CardSlot> hop = (CardSlot x) => base.StartCoroutine(HopTo(x));
                     // This cancel check always returns false, so target selection has no cancel
                     // path here.
-                    Func<bool> result = () => false;
-                    yield return BoardManager.Instance.ChooseTarget(emptyslots, emptyslots, healer, null, null, result, CursorType.Target);
+                    Func<bool> cancelCondition = () => false;
+                    yield return BoardManager.Instance.ChooseTarget(emptyslots, emptyslots, hop, null, null, cancelCondition, CursorType.Target);
                     yield break;
                 }
 
@@ -496,7 +496,7 @@ namespace CoolMod
                 /// The slot is checked again before moving, because it may have been filled between
                 /// the choice and this coroutine running.
                 /// </summary>
-                private IEnumerator ck(CardSlot cardslot)
+                private IEnumerator HopTo(CardSlot cardslot)
                 {
                     if (cardslot.Card == null)
                     {
@@ -585,25 +585,25 @@ namespace CoolMod
                 /// </summary>
                 public override IEnumerator Activate()
                 {
-                    List<CardSlot> emptyslots = new List<CardSlot>();
+                    List<CardSlot> targetslots = new List<CardSlot>();
                     for (int i = 0; i < BoardManager.Instance.allSlots.Count; i++)
                     {
                         if (BoardManager.Instance.allSlots[i].Card != null)
                         {
                             if (BoardManager.Instance.allSlots[i].Card != this.Card)
                             {
-                                emptyslots.Add(BoardManager.Instance.allSlots[i]);
+                                targetslots.Add(BoardManager.Instance.allSlots[i]);
                             }
                         }
                     }
                     Debug.Log("pressed");
                     // The chosen slot is healed in a coroutine started from the selection
                     // callback, not inside the selection itself.
-                    Action<CardSlot> healer = (CardSlot x) => base.StartCoroutine(co(x));
-                    Func<bool> result = () => false;
-                    if (emptyslots.Count > 0)
+                    Action<CardSlot> healer = (CardSlot x) => base.StartCoroutine(Heal(x));
+                    Func<bool> cancelCondition = () => false;
+                    if (targetslots.Count > 0)
                     {
-                        yield return BoardManager.Instance.ChooseTarget(emptyslots, emptyslots, healer, null, null, result, CursorType.Target);
+                        yield return BoardManager.Instance.ChooseTarget(targetslots, targetslots, healer, null, null, cancelCondition, CursorType.Target);
                     }
                     yield break;
                 }
@@ -625,7 +625,7 @@ namespace CoolMod
                 /// The slot is checked again, because the card may have left it before the
                 /// coroutine runs.
                 /// </summary>
-                private IEnumerator co(CardSlot cardslot)
+                private IEnumerator Heal(CardSlot cardslot)
                 {
                     if (cardslot.Card != null)
                     {

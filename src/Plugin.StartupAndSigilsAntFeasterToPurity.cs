@@ -468,13 +468,13 @@ namespace CoolMod
                     }
                 }
                 Debug.Log("pressed");
-                // The chosen slot is handed to HealTurret as a separate coroutine rather than
+                // The chosen slot is handed to PlaceFire as a separate coroutine rather than
                 // awaited here.
-                Action<CardSlot> healer = delegate (CardSlot x) { StartCoroutine(HealTurret(x)); };
-                Func<bool> result = () => false;
+                Action<CardSlot> ignite = delegate (CardSlot x) { StartCoroutine(PlaceFire(x)); };
+                Func<bool> cancelCondition = () => false;
                 if (emptyslots.Count > 0)
                 {
-                    yield return Singleton<BoardManager>.Instance.ChooseTarget(emptyslots, emptyslots, healer, null, null, result, CursorType.Target);
+                    yield return Singleton<BoardManager>.Instance.ChooseTarget(emptyslots, emptyslots, ignite, null, null, cancelCondition, CursorType.Target);
                 }
                 yield break;
             }
@@ -490,7 +490,7 @@ namespace CoolMod
                 }
             }
 
-            private IEnumerator HealTurret(CardSlot cardslot)
+            private IEnumerator PlaceFire(CardSlot cardslot)
             {
                 // The slot is checked again because it may have been filled by the time the
                 // coroutine runs.

@@ -140,10 +140,10 @@ namespace CoolMod
             // instead of a hand-made Sprite.
             AbilityInfo BlunderBuststrike = AbilityManager.New("mirevel.inscryption.coolmod", "Blunder Buster", "[creature] attacks forward, as well as doing half damage diagonally", typeof(Plugin.Blunderbuststrike), "Spreadshot.png").SetPixelAbilityIcon(Asset.LoadTexture("SpreadshotPixel.png"));
             Plugin.Blunderbuststrike.ability = BlunderBuststrike.ability;
-            CardInfo r = CardManager.New("mirevel.inscryption.coolmod", "GrimoraMod_Blunderbuster", "Blunderbuster", 2, 3, " Inaccurate, heavy recoil, but ill be damned if it doesnt hurt! ").SetDefaultPart3Card().SetPortrait(Asset.LoadTexture("BlunderBuster.png")).SetEmissivePortrait(Asset.LoadTexture("BlunderBusterEmission.png")).AddAbilities(new Ability[]
+            CardInfo Blunderbuster = CardManager.New("mirevel.inscryption.coolmod", "GrimoraMod_Blunderbuster", "Blunderbuster", 2, 3, " Inaccurate, heavy recoil, but ill be damned if it doesnt hurt! ").SetDefaultPart3Card().SetPortrait(Asset.LoadTexture("BlunderBuster.png")).SetEmissivePortrait(Asset.LoadTexture("BlunderBusterEmission.png")).AddAbilities(new Ability[]
             {
             BlunderBuststrike.ability}).SetPixelPortrait(Asset.LoadTexture("BlunderBusterPixel.png")).SetGBCPlayable(CardTemple.Undead).SetBonesCost(7);
-            CardManager.Add("arackulele.inscryption.grimoramod", r);
+            CardManager.Add("arackulele.inscryption.grimoramod", Blunderbuster);
         }
 
         void Add_Bottomfeeders()
@@ -174,12 +174,12 @@ namespace CoolMod
             // Unlike Pyromania, this ability is not marked with SetDefaultPart1Ability.
             Plugin.Explorer.ability = ExploreInfo.ability;
 
-            CardInfo a = CardManager.New("mirevel.inscryption.coolmod", "Cartographer", "Cartographer", 1, 2, "Mapping out the lands, revealing hidden knowledge through exploration.").SetDefaultPart3Card().SetPortrait(Asset.LoadTexture("portrait_Cartographer.png")).SetEmissivePortrait(Asset.LoadTexture("CartographerEmission.png")).AddAbilities(new Ability[]{
+            CardInfo Cartographer = CardManager.New("mirevel.inscryption.coolmod", "Cartographer", "Cartographer", 1, 2, "Mapping out the lands, revealing hidden knowledge through exploration.").SetDefaultPart3Card().SetPortrait(Asset.LoadTexture("portrait_Cartographer.png")).SetEmissivePortrait(Asset.LoadTexture("CartographerEmission.png")).AddAbilities(new Ability[]{
             ExploreInfo.ability}).SetPixelPortrait(Asset.LoadTexture("Cartographer.png")).SetGBCPlayable(CardTemple.Undead).SetBonesCost(4);
 
             // Cartographer is registered a second time under the grimoramod GUID, the same way as
             // Blunderbuster. Without this call, only this mod's GUID holds the card.
-            CardManager.Add("arackulele.inscryption.grimoramod", a);
+            CardManager.Add("arackulele.inscryption.grimoramod", Cartographer);
         }
         void Add_Cerberus()
         {
@@ -247,7 +247,7 @@ namespace CoolMod
             // Blunt is registered as a special triggered ability named "Special". No card in this
             // method is given it.
             SpecialTriggeredAbilityManager.Add("mirevel.inscryption.coolmod", "Special", typeof(Plugin.Blunt));
-            CardInfo R1 = CardManager.New("mirevel.inscryption.coolmod", "CoffeeMage", "Coffee Mage", 1, 1, " ").SetDefaultPart3Card().SetPortrait(Asset.LoadTexture("portrait_bottomfeeder.png")).SetEmissivePortrait(Asset.LoadTexture("portrait_bottomfeeder_emission.png")).AddAbilities(new Ability[]
+            CardInfo CoffeeMage = CardManager.New("mirevel.inscryption.coolmod", "CoffeeMage", "Coffee Mage", 1, 1, " ").SetDefaultPart3Card().SetPortrait(Asset.LoadTexture("portrait_bottomfeeder.png")).SetEmissivePortrait(Asset.LoadTexture("portrait_bottomfeeder_emission.png")).AddAbilities(new Ability[]
             {
             Purify.ability
             }).SetPixelPortrait(Asset.LoadTexture("CoffeeMage.png")).SetGBCPlayable(CardTemple.Wizard);
@@ -258,14 +258,14 @@ namespace CoolMod
             // Coffee Mage sets blood, bones and energy to 0 and needs one Blue gem. The
             // GBCPlayable category is pushed straight onto metaCategories after SetGBCPlayable has
             // run, so it can end up listed twice.
-            R1.SetCost(0, 0, 0, ListGem).metaCategories.Add(CardMetaCategory.GBCPlayable);
-            CardInfo R2 = CardManager.New("mirevel.inscryption.coolmod", "Excorcist", "Excorcist", 1, 3, "Attempts to purge spirits rarely return positive.").SetDefaultPart3Card().SetPortrait(Asset.LoadTexture("Exorcist.png")).SetEmissivePortrait(Asset.LoadTexture("ExorcistEmission.png")).AddAbilities(new Ability[]
+            CoffeeMage.SetCost(0, 0, 0, ListGem).metaCategories.Add(CardMetaCategory.GBCPlayable);
+            CardInfo Excorcist = CardManager.New("mirevel.inscryption.coolmod", "Excorcist", "Excorcist", 1, 3, "Attempts to purge spirits rarely return positive.").SetDefaultPart3Card().SetPortrait(Asset.LoadTexture("Exorcist.png")).SetEmissivePortrait(Asset.LoadTexture("ExorcistEmission.png")).AddAbilities(new Ability[]
             {
             Purify.ability
             }).SetPixelPortrait(Asset.LoadTexture("ExorcistPixel.png")).SetGBCPlayable(CardTemple.Undead).SetBonesCost(6);
             // Only Excorcist is re-added under the grimoramod GUID. Coffee Mage stays under this
             // mod's GUID alone.
-            CardManager.Add("arackulele.inscryption.grimoramod", R2);
+            CardManager.Add("arackulele.inscryption.grimoramod", Excorcist);
         }
     }
 }
