@@ -289,9 +289,9 @@ namespace CoolMod
                 typeof(LootersDraw),
                 "ability_Looter.png").SetPixelAbilityIcon(Asset.LoadTexture("looter.png"));
 
-            // LootersDraw needs its static ability id set to the id just registered; no card in
-            // this file uses Looter, so this assignment is the only thing that links the class to
-            // the id.
+            // LootersDraw needs its static ability id set to the id just registered; Software
+            // Pirate reads its sigil from there, so this assignment is the only thing that links
+            // the card to the id.
             Plugin.LootersDraw.ability = Looter.ability;
 
             var Sentry = AbilityManager.New(

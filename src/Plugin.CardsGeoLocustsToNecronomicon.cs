@@ -54,7 +54,7 @@ namespace CoolMod
                 .SetPixelAbilityIcon(Asset.LoadTexture("RockCandyPixel.png"));
             BloodSuckingAbility.rulebookName = "Blood Guzzler";
             
-            // Replaces the pixel icon set on line 67. The later call takes effect.
+            // Replaces the pixel icon set above. The later call takes effect.
             BloodSuckingAbility.SetPixelAbilityIcon(Asset.LoadTexture("BloodGuzzlerPixel.png"));
             CardManager.New(PluginGuid, "Wrinkler", "Wrinkler", 1, 2, "")
                 .SetPortrait(Asset.LoadTexture("Wrinkler.png")).SetEmissivePortrait(Asset.LoadTexture("WrinklerEmission.png"))

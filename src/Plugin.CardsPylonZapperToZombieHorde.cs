@@ -398,7 +398,7 @@ namespace CoolMod
 
         private void Add_Vessel()
         {
-            // Vessel has no region or pool categories in this file. The Vessel Buffer, Shielder,
+            // Vessel has no region or pool categories. The Vessel Buffer, Shielder,
             // Charger and Rioter sigils are described as acting on vessel cards.
             CardManager.New(
                 PluginGuid,

@@ -584,8 +584,8 @@ namespace CoolMod
                         Debug.Log(this.rebootedcard);
                         if (this.rebootedcard.Dead)
                             yield return BoardManager.Instance.CreateCardInSlot(rebootedcard.Info, rebootedcard.slot, 0.1f, true);
-                        // One bone is spent for each card in the circuit. The shown code does not
-                        // check the bone count first.
+                        // One bone is spent for each card in the circuit. The bone count is not
+                        // checked first.
                         yield return ResourcesManager.Instance.SpendBones(1);
                     }
                     }

@@ -211,7 +211,8 @@ namespace CoolMod
         void Add_SoftWarePirate()
         {
             // Software Pirate's meta categories include DeathRegion, and FalseMoon uses
-            // BeastRegion in the same way. Both are members of Plugin that are not shown here.
+            // BeastRegion in the same way. Both are the P03 companion's region categories, looked
+            // up with Plugin's other static fields.
             CardManager.New("mirevel.inscryption.coolmod", "SoftwarePirate", "Software Pirate", 1, 2, "").SetDefaultPart3Card().SetPortrait(Asset.LoadTexture("SoftwarePirate.png")).SetEmissivePortrait(Asset.LoadTexture("SoftwarePirate.png")).AddAbilities(new Ability[]
             {
             Plugin.LootersDraw.ability,
